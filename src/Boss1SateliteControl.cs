@@ -1,0 +1,59 @@
+using UnityEngine;
+
+/// <summary>
+/// Orbits its followed object by one degree every 0.01 s of level time and explodes if the object
+/// is gone.
+/// </summary>
+public class Boss1SateliteControl : Enemy
+{
+	private Transform followedObj;
+	public double angleOfFollowedObj;
+	public float distanceOfFollowedObj;
+	private Vector3 moveTargetPoint;
+	private float changeAngleTime;
+	
+	public override void Move()
+	{
+		if(followedObj != null)
+		{
+			moveTargetPoint = (Vector3)Mathematics.DegreeToVector2(angleOfFollowedObj,distanceOfFollowedObj, followedObj.position);
+			moveTargetPoint.z = 20;
+			
+			if(changeAngleTime < Time.timeSinceLevelLoad)
+			{
+				angleOfFollowedObj++;
+				angleOfFollowedObj %= 360;
+				// changeAngleTime starts at 0, so it catches up one step per frame until it
+				// reaches level time.
+				changeAngleTime+=0.01f;
+			}
+			
+			transform.position = Vector3.Lerp(transform.position,moveTargetPoint, Time.deltaTime * speed);
+		}
+		else
+		{
+			Explode(true);
+		}
+	}
+
+	public override bool DamageMySelf (float damage, bool callExplode = true)
+	{
+		bool isDead = base.DamageMySelf(damage);
+		if(isDead)
+		{
+			// Assumes the followed object has a Boss1Control, since it reports its loss to that to
+			// re-space the rest.
+			followedObj.GetComponent<Boss1Control>().IncOrDecCurrentOnSateliteCount(-1,this);
+		}
+		return isDead;
+	}
+	
+	public override void CheckRectLimit ()
+	{
+	}
+	
+	public void SetFollowedObject(Transform _followedObj)
+	{
+		followedObj = _followedObj;
+	}
+}

@@ -1,0 +1,474 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using SimpleJSON;
+using UnityEngine;
+
+public class HttpRequestControls : MonoBehaviour
+{
+	private enum RESULT_TYPE
+	{
+		Error,
+		Success
+	}
+
+	private enum HTTP_REQUEST_TYPE
+	{
+		Get,
+		Post
+	}
+
+	private const string SPACE_CAKE_SERVER_BASE_URL = "http://www.score-server.example/SpaceCake/SpaceCakeServer.asmx/";
+
+	private const string FB_BASE_URL = "https://graph.facebook.com/";
+
+	[NonSerialized]
+	public bool isLastRequestSucces;
+
+	[NonSerialized]
+	public bool isRequestCompleted = true;
+
+	public float requestTimeOutLimit = 15f;
+
+	private float requestStartTime;
+
+	public JSONNode lastRequestResult;
+
+	[NonSerialized]
+	public Texture2D lastRequestTexture;
+
+	public ScoreMenuControls scoreMenuControls;
+
+	public FacebookConnection facebook;
+
+	private WWW httpRequestObj;
+
+	private void HttpRequestFailed(string logMessage, bool isShowLoadingLabel, string messageBoxText = null)
+	{
+		if (isShowLoadingLabel)
+		{
+			MenuControls.instance.ShowMessageBox((messageBoxText == null) ? "Request Failed" : messageBoxText);
+			MenuControls.instance.SetLoadingLabelStatus(labelEnableStatus: false);
+		}
+		isRequestCompleted = true;
+		isLastRequestSucces = false;
+		Debug.Log("HTTP ERROR : " + logMessage);
+	}
+
+	private IEnumerator RequestTimeOutCoroutine()
+	{
+		float startTime = Time.realtimeSinceStartup;
+		while (Time.realtimeSinceStartup < startTime + requestTimeOutLimit && !isRequestCompleted)
+		{
+			yield return 0;
+		}
+		if (!isRequestCompleted)
+		{
+			httpRequestObj.Dispose();
+			httpRequestObj = null;
+		}
+	}
+
+	private void SendHttpRequest(string baseUrl, string function, Dictionary<string, object> parametres, HTTP_REQUEST_TYPE requestType, string returnFunction = null, bool isShowLoadingLabel = false)
+	{
+		if (isRequestCompleted)
+		{
+			StartCoroutine(SendHttpRequestCoroutine(baseUrl, function, parametres, requestType, returnFunction, isShowLoadingLabel));
+			StartCoroutine("RequestTimeOutCoroutine");
+		}
+	}
+
+	private IEnumerator SendHttpRequestCoroutine(string baseUrl, string function, Dictionary<string, object> parametres, HTTP_REQUEST_TYPE requestType, string returnFunction, bool isShowLoadingLabel)
+	{
+		if (isShowLoadingLabel)
+		{
+			MenuControls.instance.SetLoadingLabelStatus(labelEnableStatus: true);
+		}
+		isRequestCompleted = false;
+		lastRequestResult = null;
+		isLastRequestSucces = false;
+		httpRequestObj = null;
+		switch (requestType)
+		{
+		case HTTP_REQUEST_TYPE.Get:
+		{
+			string paramResult = string.Empty;
+			if (parametres != null)
+			{
+				foreach (KeyValuePair<string, object> item in parametres)
+				{
+					paramResult += item.Key;
+					paramResult = paramResult + "=" + item.Value;
+					paramResult += "&";
+				}
+				paramResult = paramResult.TrimEnd('&');
+			}
+			httpRequestObj = new WWW(string.IsNullOrEmpty(paramResult) ? (baseUrl + function) : $"{baseUrl}{function}?{paramResult}");
+			break;
+		}
+		case HTTP_REQUEST_TYPE.Post:
+		{
+			WWWForm wWWForm = new WWWForm();
+			foreach (KeyValuePair<string, object> parametre in parametres)
+			{
+				wWWForm.AddField(parametre.Key, parametre.Value.ToString());
+			}
+			httpRequestObj = new WWW(baseUrl + function, wWWForm);
+			break;
+		}
+		}
+		yield return httpRequestObj;
+		if (httpRequestObj == null)
+		{
+			HttpRequestFailed("Request Time Out", isShowLoadingLabel: true);
+			yield break;
+		}
+		StopCoroutine("RequestTimeOutCoroutine");
+		if (!string.IsNullOrEmpty(httpRequestObj.error) || string.IsNullOrEmpty(httpRequestObj.text))
+		{
+			HttpRequestFailed(httpRequestObj.error, isShowLoadingLabel);
+			yield break;
+		}
+		string result = httpRequestObj.text;
+		result = result.Replace("<?xml version=\"1.0\" encoding=\"utf-8\"?>", string.Empty);
+		result = result.Replace("<string xmlns=\"http://tempuri.org/\">", string.Empty);
+		result = result.Replace("</string>", string.Empty);
+		lastRequestResult = JSONNode.Parse(result);
+		if (lastRequestResult["ResultType"] != null && lastRequestResult["ResultType"].AsInt == 0)
+		{
+			HttpRequestFailed((string)lastRequestResult["Message"], isShowLoadingLabel);
+			yield break;
+		}
+		if (!string.IsNullOrEmpty(returnFunction))
+		{
+			gameObject.SendMessage(returnFunction);
+		}
+		if (isShowLoadingLabel)
+		{
+			MenuControls.instance.SetLoadingLabelStatus(labelEnableStatus: false);
+		}
+		isLastRequestSucces = true;
+		isRequestCompleted = true;
+	}
+
+	public IEnumerator FacebookIdCoroutine()
+	{
+		GetFacebookUserId();
+		while (!isRequestCompleted)
+		{
+			yield return 0;
+		}
+		if (isLastRequestSucces)
+		{
+			UpdateFacebookId(GameUserModel.userKey, GameUserModel.facebookModel.UserID);
+		}
+	}
+
+	private bool IsFacebookOperationsAvaiable()
+	{
+		if (GameUserModel.facebookModel == null)
+		{
+			isLastRequestSucces = false;
+			facebook.Login();
+			return false;
+		}
+		return true;
+	}
+
+	public void GetFacebookUserId()
+	{
+		if (IsFacebookOperationsAvaiable())
+		{
+			Dictionary<string, object> dictionary = new Dictionary<string, object>();
+			dictionary["access_token"] = GameUserModel.facebookModel.AccessToken;
+			dictionary["field"] = "id";
+			SendHttpRequest("https://graph.facebook.com/", "me", dictionary, HTTP_REQUEST_TYPE.Get, "GetFacebookUserIdResult");
+		}
+	}
+
+	public void GetFacebookUserIdResult()
+	{
+		GameUserModel.facebookModel.UserID = (string)lastRequestResult["id"];
+		DatabaseManager.SaveFacebookTokens(GameUserModel.facebookModel);
+	}
+
+	public IEnumerator GetFacebookPicture(string url, string returnFunction = null)
+	{
+		isRequestCompleted = false;
+		lastRequestTexture = null;
+		WWW www = new WWW(url);
+		yield return www;
+		if (www.texture != null)
+		{
+			lastRequestTexture = www.texture;
+			if (!string.IsNullOrEmpty(returnFunction))
+			{
+				gameObject.SendMessage(returnFunction);
+			}
+		}
+		isRequestCompleted = true;
+	}
+
+	public void GetMyFacebookPicture()
+	{
+		if (IsFacebookOperationsAvaiable())
+		{
+			StartCoroutine(GetFacebookPicture("https://graph.facebook.com/me/picture?access_token=" + GameUserModel.facebookModel.AccessToken, "GetMyFacebookPictureResult"));
+		}
+	}
+
+	public void GetMyFacebookPictureResult()
+	{
+		scoreMenuControls.myPicture = lastRequestTexture;
+	}
+
+	public void ShareSpaceCakeOnFacebook(string message = null, string returnFunction = "ShareSpaceCakeOnFacebookResult")
+	{
+		if (IsFacebookOperationsAvaiable())
+		{
+			Dictionary<string, object> dictionary = new Dictionary<string, object>();
+			dictionary["access_token"] = GameUserModel.facebookModel.AccessToken;
+			dictionary["message"] = (string.IsNullOrEmpty(message) ? "Are you ready to fight  Space Cake Universe ? www.game-home.example" : message);
+			dictionary["link"] = "http://www.game-home.example";
+			dictionary["picture"] = "http://www.game-home.example/images/spacecakeicon.jpg";
+			SendHttpRequest("https://graph.facebook.com/", "me/feed?", dictionary, HTTP_REQUEST_TYPE.Post, returnFunction, isShowLoadingLabel: true);
+		}
+	}
+
+	public void ShareSpaceCakeOnFacebookResult()
+	{
+		if (lastRequestResult["id"] != null)
+		{
+			MenuControls.instance.ShowMessageBox("Space Cake Shared On Your Facebook !");
+		}
+		else
+		{
+			MenuControls.instance.ShowMessageBox("Did not Shared On Facebook");
+		}
+	}
+
+	public void ShareMyScoreOnFacebook()
+	{
+		ShareSpaceCakeOnFacebook("Space Cake ! \n  My SCORE  ->" + DatabaseManager.GetScore() + " ! <-", "ShareMyScoreOnFacebookResult");
+	}
+
+	public void ShareMyScoreOnFacebookResult()
+	{
+		if (lastRequestResult["id"] != null)
+		{
+			MenuControls.instance.ShowMessageBox("Your Score Shared On Your Facebook !");
+		}
+		else
+		{
+			MenuControls.instance.ShowMessageBox("Did not Shared On Facebook");
+		}
+	}
+
+	public void GetFacebookFriendPlayerList()
+	{
+		if (IsFacebookOperationsAvaiable())
+		{
+			Dictionary<string, object> dictionary = new Dictionary<string, object>();
+			dictionary["q"] = "select+uid,name,pic_square+from+user+where+uid+in+(select+uid2+from+friend+where+uid1=me())+and+is_app_user=1";
+			dictionary["access_token"] = GameUserModel.facebookModel.AccessToken;
+			SendHttpRequest("https://graph.facebook.com/", "fql", dictionary, HTTP_REQUEST_TYPE.Get, "GetFacebookFriendPlayerListResult");
+		}
+	}
+
+	public void GetFacebookFriendPlayerListResult()
+	{
+		scoreMenuControls.facebookFriendList.Clear();
+		foreach (JSONNode item in lastRequestResult["data"].AsArray)
+		{
+			string text = (string)item["pic_square"];
+			text = text.Replace("\\", string.Empty);
+			scoreMenuControls.facebookFriendList.Add(new ScoreMenuControls.FacebookUserInfo
+			{
+				Name = (string)item["name"],
+				FacebookID = (string)item["uid"],
+				PictureURL = text
+			});
+		}
+	}
+
+	private bool IsServerOperationsAvaiable()
+	{
+		if (GameUserModel.userKey == null)
+		{
+			isLastRequestSucces = false;
+			InsertNewUser();
+			return false;
+		}
+		return true;
+	}
+
+	public void GetScoreFacebookFriends()
+	{
+		string text = string.Empty;
+		foreach (ScoreMenuControls.FacebookUserInfo facebookFriend in scoreMenuControls.facebookFriendList)
+		{
+			text = text + "facebookIds=" + facebookFriend.FacebookID + "&";
+		}
+		text = text.TrimEnd('&');
+		SendHttpRequest("http://www.score-server.example/SpaceCake/SpaceCakeServer.asmx/", "GetScoreFacebookFriends?" + text, null, HTTP_REQUEST_TYPE.Get, "GetScoreFacebookFriendsResult");
+	}
+
+	public void GetScoreFacebookFriendsResult()
+	{
+		for (int i = 0; i < lastRequestResult["FBScoreResults"].AsArray.Count; i++)
+		{
+			JSONNode jSONNode = lastRequestResult["FBScoreResults"].AsArray[i];
+			scoreMenuControls.facebookFriendList[i].Score = jSONNode["Score"].AsInt;
+			scoreMenuControls.facebookFriendList[i].Nickname = (string)jSONNode["Name"];
+		}
+	}
+
+	public void InsertNewUser()
+	{
+		if (GameUserModel.userKey == null)
+		{
+			UserInfoModel userInfo = DatabaseManager.GetUserInfo();
+			if (!string.IsNullOrEmpty(userInfo.Name) && !string.IsNullOrEmpty(userInfo.Email))
+			{
+				Dictionary<string, object> dictionary = new Dictionary<string, object>();
+				dictionary["name"] = userInfo.Name;
+				dictionary["score"] = DatabaseManager.GetScore();
+				dictionary["endlessScore"] = DatabaseManager.GetEndlessScore();
+				dictionary["email"] = userInfo.Email;
+				dictionary["deviceId"] = SystemInfo.deviceUniqueIdentifier;
+				dictionary["platformId"] = (int)Application.platform;
+				dictionary["controlKey"] = SystemInfo.deviceUniqueIdentifier + "~" + userInfo.Email;
+				SendHttpRequest("http://www.score-server.example/SpaceCake/SpaceCakeServer.asmx/", "InsertNewUser", dictionary, HTTP_REQUEST_TYPE.Post, "InsertNewUserResult");
+			}
+		}
+	}
+
+	public void InsertNewUserResult()
+	{
+		GetComponent<DatabaseManager>().SaveUserSecretKeys(new UserKeyModel
+		{
+			GameKey = (string)lastRequestResult["GameKey"],
+			Id = lastRequestResult["Id"].AsInt
+		});
+	}
+
+	public void GetQueueList(int pageNumber)
+	{
+		Dictionary<string, object> dictionary = new Dictionary<string, object>();
+		dictionary["pageNumber"] = pageNumber;
+		SendHttpRequest("http://www.score-server.example/SpaceCake/SpaceCakeServer.asmx/", "GetQueueList", dictionary, HTTP_REQUEST_TYPE.Get, "GetQueueListResult", isShowLoadingLabel: true);
+	}
+
+	public void GetQueueListResult()
+	{
+		List<ScoreMenuControls.QueueUserInfo> list = new List<ScoreMenuControls.QueueUserInfo>();
+		foreach (JSONNode item in lastRequestResult["QueueLists"].AsArray)
+		{
+			list.Add(new ScoreMenuControls.QueueUserInfo
+			{
+				Name = (string)item["Name"],
+				QueueNumber = item["QueueNumber"].AsInt,
+				Score = item["Score"].AsInt
+			});
+		}
+		scoreMenuControls.SetQueueList(list.ToArray(), lastRequestResult["IsNextPageAvailable"].AsBool);
+	}
+
+	public void GetMyQueue()
+	{
+		if (IsServerOperationsAvaiable())
+		{
+			Dictionary<string, object> dictionary = new Dictionary<string, object>();
+			dictionary["id"] = GameUserModel.userKey.Id;
+			SendHttpRequest("http://www.score-server.example/SpaceCake/SpaceCakeServer.asmx/", "GetMyQueue", dictionary, HTTP_REQUEST_TYPE.Get, "GetMyQueueResult");
+		}
+	}
+
+	public void GetMyQueueResult()
+	{
+		scoreMenuControls.SetMyQueue(new ScoreMenuControls.QueueUserInfo
+		{
+			Name = (string)lastRequestResult["Name"],
+			QueueNumber = lastRequestResult["QueueNumber"].AsInt,
+			Score = lastRequestResult["Score"].AsInt
+		});
+	}
+
+	public void GetEndlessQueueList(int pageNumber)
+	{
+		Dictionary<string, object> dictionary = new Dictionary<string, object>();
+		dictionary["pageNumber"] = pageNumber;
+		SendHttpRequest("http://www.score-server.example/SpaceCake/SpaceCakeServer.asmx/", "GetEndlessQueueList", dictionary, HTTP_REQUEST_TYPE.Get, "GetEndlessQueueListResult", isShowLoadingLabel: true);
+	}
+
+	public void GetEndlessQueueListResult()
+	{
+		List<ScoreMenuControls.QueueUserInfo> list = new List<ScoreMenuControls.QueueUserInfo>();
+		foreach (JSONNode item in lastRequestResult["QueueLists"].AsArray)
+		{
+			list.Add(new ScoreMenuControls.QueueUserInfo
+			{
+				Name = (string)item["Name"],
+				QueueNumber = item["QueueNumber"].AsInt,
+				Score = item["Score"].AsInt
+			});
+		}
+		scoreMenuControls.SetQueueList(list.ToArray(), lastRequestResult["IsNextPageAvailable"].AsBool);
+	}
+
+	public void GetMyEndlessQueue()
+	{
+		if (IsServerOperationsAvaiable())
+		{
+			Dictionary<string, object> dictionary = new Dictionary<string, object>();
+			dictionary["id"] = GameUserModel.userKey.Id;
+			SendHttpRequest("http://www.score-server.example/SpaceCake/SpaceCakeServer.asmx/", "GetMyEndlessQueue", dictionary, HTTP_REQUEST_TYPE.Get, "GetMyEndlessQueueResult");
+		}
+	}
+
+	public void GetMyEndlessQueueResult()
+	{
+		scoreMenuControls.SetMyQueue(new ScoreMenuControls.QueueUserInfo
+		{
+			Name = (string)lastRequestResult["Name"],
+			QueueNumber = lastRequestResult["QueueNumber"].AsInt,
+			Score = lastRequestResult["Score"].AsInt
+		});
+	}
+
+	public void UpdateScore()
+	{
+		if (IsServerOperationsAvaiable())
+		{
+			UserKeyModel userKey = GameUserModel.userKey;
+			Dictionary<string, object> dictionary = new Dictionary<string, object>();
+			dictionary["id"] = userKey.Id;
+			dictionary["gameKey"] = userKey.GameKey;
+			dictionary["score"] = DatabaseManager.GetScore();
+			dictionary["endlessScore"] = DatabaseManager.GetEndlessScore();
+			SendHttpRequest("http://www.score-server.example/SpaceCake/SpaceCakeServer.asmx/", "UpdateScore", dictionary, HTTP_REQUEST_TYPE.Post, "UpdateScoreResult");
+		}
+	}
+
+	public void UpdateScoreResult()
+	{
+		DatabaseManager.SetScoreUpdated();
+	}
+
+	public void UpdateFacebookId(UserKeyModel userKeyModel, string facebookId)
+	{
+		if (IsServerOperationsAvaiable())
+		{
+			Dictionary<string, object> dictionary = new Dictionary<string, object>();
+			dictionary["id"] = userKeyModel.Id;
+			dictionary["gameKey"] = userKeyModel.GameKey;
+			dictionary["facebookId"] = facebookId;
+			SendHttpRequest("http://www.score-server.example/SpaceCake/SpaceCakeServer.asmx/", "UpdateFacebookId", dictionary, HTTP_REQUEST_TYPE.Post, "UpdateFacebookIdResult");
+		}
+	}
+
+	public void UpdateFacebookIdResult()
+	{
+		DatabaseManager.FacebookIdSavedOnServer();
+	}
+}

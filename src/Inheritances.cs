@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// This MonoBehaviour has no members and adds no behaviour.
+/// </summary>
+public class Inheritances : MonoBehaviour {
+}
