@@ -87,7 +87,7 @@ public class AttackSystemControl : MonoBehaviour, IAttack {
 				case AttackSystem.ATTACK_BULLET_OPTIONS.LookMainPlayer:
 					if(MainPlayerControls.instance != null)
 					{
-						instgo.GetComponent<Bullet>().direction = Mathematics.BetweenPointsToDirection(MainPlayerControls.instance.transform.position, transform.position);
+						instgo.GetComponent<Bullet>().direction = Mathematics.BetweenPointsToDirection(MainPlayerControls.instance.transform.position, transform.position, 1);
 					}
 					break;
 				case AttackSystem.ATTACK_BULLET_OPTIONS.SetSpecialAngle:

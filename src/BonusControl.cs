@@ -68,6 +68,14 @@ public class BonusControl : BaseOfGeneral
         }
     }
 
+    /// <summary>
+    /// The ship touching the bonus collects it.
+    /// </summary>
+    void OnTriggerEnter(Collider other)
+    {
+        if (other.GetComponent<MainPlayerControls>()) BonusManager.instance.CollectBonus(transform);
+    }
+
     public BonusManager.BONUS GetBonus()
     {
         return bonus;

@@ -143,7 +143,8 @@ public class BonusManager : MonoBehaviour {
 	/// </summary>
 	private void CheckBonusCollectorControls(){
 		if(bonusCollecter){
-			
+			// Bonuses on screen are pulled to the ship while the collector is on.
+			if(MainPlayerControls.instance!=null) foreach(BonusControl bonus in GetComponentsInChildren<BonusControl>()) bonus.GoToMainPlayer();
 			IncOrDecActiveMaxTime(-Time.deltaTime);
 		}
 		else{

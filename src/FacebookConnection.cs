@@ -44,7 +44,7 @@ public class FacebookConnection : MonoBehaviour
 	{
 		if (!string.IsNullOrEmpty(accessToken) && !accessToken.Contains("error"))
 		{
-			new FacebookModel
+			GameUserModel.facebookModel = new FacebookModel
 			{
 				AccessToken = accessToken
 			};

@@ -56,7 +56,7 @@ public class GameMenuBtnControls : MonoBehaviour
 			AudioControls.instance.ChangeBackgroundAudio(isGamePaused ? "PauseMenuBackground" : string.Empty, 0.15f);
 		
 		GUIManager.instance.CurrentActiveMenu = isGamePaused ? GUIManager.MENU.Pause : GUIManager.MENU.Game;
-		GameManager.instance.GameStatus = isGamePaused ? GameManager.GAME_STATUS.Pause : GameManager.GAME_STATUS.Run;
+		GameManager.instance.GameStatus = isGamePaused ? GameManager.GAME_STATUS.Pause : GameManager.GAME_STATUS.Game;
 		// A time scale of 0 freezes time-scaled movement while paused.
 		Time.timeScale = isGamePaused ? 0 : 1;
 		notEditableUI.gameObject.SetActive(!isGamePaused);

@@ -67,9 +67,8 @@ public class GyroscopeMenuControls : BaseMenu
 
     void SetSliderPosition()
     {
-        // Inverse of the drag map, but offset from sliderStartPos.x instead of the x range
-        // minimum, so the two agree only when the slider starts at that minimum.
-        float sliderPosX = ((gryscopeSensivity - gryscopeMaxMinValue.Min) * (maxMinXvalueOfSlider.Max - maxMinXvalueOfSlider.Min) / (gryscopeMaxMinValue.Max - gryscopeMaxMinValue.Min)) + sliderStartPos.x;
+        // Inverse of the drag map.
+        float sliderPosX = ((gryscopeSensivity - gryscopeMaxMinValue.Min) * (maxMinXvalueOfSlider.Max - maxMinXvalueOfSlider.Min) / (gryscopeMaxMinValue.Max - gryscopeMaxMinValue.Min)) + maxMinXvalueOfSlider.Min;
         slider.position = new Vector3(sliderPosX, sliderStartPos.y, sliderStartPos.z);
     }
 

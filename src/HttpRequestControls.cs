@@ -22,6 +22,10 @@ public class HttpRequestControls : MonoBehaviour
 
 	private const string FB_BASE_URL = "https://graph.facebook.com/";
 
+	public string scoreServerUrl = SPACE_CAKE_SERVER_BASE_URL;
+
+	public string facebookUrl = FB_BASE_URL;
+
 	[NonSerialized]
 	public bool isLastRequestSucces;
 
@@ -182,7 +186,7 @@ public class HttpRequestControls : MonoBehaviour
 			Dictionary<string, object> dictionary = new Dictionary<string, object>();
 			dictionary["access_token"] = GameUserModel.facebookModel.AccessToken;
 			dictionary["field"] = "id";
-			SendHttpRequest("https://graph.facebook.com/", "me", dictionary, HTTP_REQUEST_TYPE.Get, "GetFacebookUserIdResult");
+			SendHttpRequest(facebookUrl, "me", dictionary, HTTP_REQUEST_TYPE.Get, "GetFacebookUserIdResult");
 		}
 	}
 
@@ -213,7 +217,7 @@ public class HttpRequestControls : MonoBehaviour
 	{
 		if (IsFacebookOperationsAvaiable())
 		{
-			StartCoroutine(GetFacebookPicture("https://graph.facebook.com/me/picture?access_token=" + GameUserModel.facebookModel.AccessToken, "GetMyFacebookPictureResult"));
+			StartCoroutine(GetFacebookPicture(facebookUrl + "me/picture?access_token=" + GameUserModel.facebookModel.AccessToken, "GetMyFacebookPictureResult"));
 		}
 	}
 
@@ -231,7 +235,7 @@ public class HttpRequestControls : MonoBehaviour
 			dictionary["message"] = (string.IsNullOrEmpty(message) ? "Are you ready to fight  Space Cake Universe ? www.game-home.example" : message);
 			dictionary["link"] = "http://www.game-home.example";
 			dictionary["picture"] = "http://www.game-home.example/images/spacecakeicon.jpg";
-			SendHttpRequest("https://graph.facebook.com/", "me/feed?", dictionary, HTTP_REQUEST_TYPE.Post, returnFunction, isShowLoadingLabel: true);
+			SendHttpRequest(facebookUrl, "me/feed?", dictionary, HTTP_REQUEST_TYPE.Post, returnFunction, isShowLoadingLabel: true);
 		}
 	}
 
@@ -271,7 +275,7 @@ public class HttpRequestControls : MonoBehaviour
 			Dictionary<string, object> dictionary = new Dictionary<string, object>();
 			dictionary["q"] = "select+uid,name,pic_square+from+user+where+uid+in+(select+uid2+from+friend+where+uid1=me())+and+is_app_user=1";
 			dictionary["access_token"] = GameUserModel.facebookModel.AccessToken;
-			SendHttpRequest("https://graph.facebook.com/", "fql", dictionary, HTTP_REQUEST_TYPE.Get, "GetFacebookFriendPlayerListResult");
+			SendHttpRequest(facebookUrl, "fql", dictionary, HTTP_REQUEST_TYPE.Get, "GetFacebookFriendPlayerListResult");
 		}
 	}
 
@@ -310,7 +314,7 @@ public class HttpRequestControls : MonoBehaviour
 			text = text + "facebookIds=" + facebookFriend.FacebookID + "&";
 		}
 		text = text.TrimEnd('&');
-		SendHttpRequest("http://www.score-server.example/SpaceCake/SpaceCakeServer.asmx/", "GetScoreFacebookFriends?" + text, null, HTTP_REQUEST_TYPE.Get, "GetScoreFacebookFriendsResult");
+		SendHttpRequest(scoreServerUrl, "GetScoreFacebookFriends?" + text, null, HTTP_REQUEST_TYPE.Get, "GetScoreFacebookFriendsResult");
 	}
 
 	public void GetScoreFacebookFriendsResult()
@@ -338,7 +342,7 @@ public class HttpRequestControls : MonoBehaviour
 				dictionary["deviceId"] = SystemInfo.deviceUniqueIdentifier;
 				dictionary["platformId"] = (int)Application.platform;
 				dictionary["controlKey"] = SystemInfo.deviceUniqueIdentifier + "~" + userInfo.Email;
-				SendHttpRequest("http://www.score-server.example/SpaceCake/SpaceCakeServer.asmx/", "InsertNewUser", dictionary, HTTP_REQUEST_TYPE.Post, "InsertNewUserResult");
+				SendHttpRequest(scoreServerUrl, "InsertNewUser", dictionary, HTTP_REQUEST_TYPE.Post, "InsertNewUserResult");
 			}
 		}
 	}
@@ -356,7 +360,7 @@ public class HttpRequestControls : MonoBehaviour
 	{
 		Dictionary<string, object> dictionary = new Dictionary<string, object>();
 		dictionary["pageNumber"] = pageNumber;
-		SendHttpRequest("http://www.score-server.example/SpaceCake/SpaceCakeServer.asmx/", "GetQueueList", dictionary, HTTP_REQUEST_TYPE.Get, "GetQueueListResult", isShowLoadingLabel: true);
+		SendHttpRequest(scoreServerUrl, "GetQueueList", dictionary, HTTP_REQUEST_TYPE.Get, "GetQueueListResult", isShowLoadingLabel: true);
 	}
 
 	public void GetQueueListResult()
@@ -380,7 +384,7 @@ public class HttpRequestControls : MonoBehaviour
 		{
 			Dictionary<string, object> dictionary = new Dictionary<string, object>();
 			dictionary["id"] = GameUserModel.userKey.Id;
-			SendHttpRequest("http://www.score-server.example/SpaceCake/SpaceCakeServer.asmx/", "GetMyQueue", dictionary, HTTP_REQUEST_TYPE.Get, "GetMyQueueResult");
+			SendHttpRequest(scoreServerUrl, "GetMyQueue", dictionary, HTTP_REQUEST_TYPE.Get, "GetMyQueueResult");
 		}
 	}
 
@@ -398,7 +402,7 @@ public class HttpRequestControls : MonoBehaviour
 	{
 		Dictionary<string, object> dictionary = new Dictionary<string, object>();
 		dictionary["pageNumber"] = pageNumber;
-		SendHttpRequest("http://www.score-server.example/SpaceCake/SpaceCakeServer.asmx/", "GetEndlessQueueList", dictionary, HTTP_REQUEST_TYPE.Get, "GetEndlessQueueListResult", isShowLoadingLabel: true);
+		SendHttpRequest(scoreServerUrl, "GetEndlessQueueList", dictionary, HTTP_REQUEST_TYPE.Get, "GetEndlessQueueListResult", isShowLoadingLabel: true);
 	}
 
 	public void GetEndlessQueueListResult()
@@ -422,7 +426,7 @@ public class HttpRequestControls : MonoBehaviour
 		{
 			Dictionary<string, object> dictionary = new Dictionary<string, object>();
 			dictionary["id"] = GameUserModel.userKey.Id;
-			SendHttpRequest("http://www.score-server.example/SpaceCake/SpaceCakeServer.asmx/", "GetMyEndlessQueue", dictionary, HTTP_REQUEST_TYPE.Get, "GetMyEndlessQueueResult");
+			SendHttpRequest(scoreServerUrl, "GetMyEndlessQueue", dictionary, HTTP_REQUEST_TYPE.Get, "GetMyEndlessQueueResult");
 		}
 	}
 
@@ -446,7 +450,7 @@ public class HttpRequestControls : MonoBehaviour
 			dictionary["gameKey"] = userKey.GameKey;
 			dictionary["score"] = DatabaseManager.GetScore();
 			dictionary["endlessScore"] = DatabaseManager.GetEndlessScore();
-			SendHttpRequest("http://www.score-server.example/SpaceCake/SpaceCakeServer.asmx/", "UpdateScore", dictionary, HTTP_REQUEST_TYPE.Post, "UpdateScoreResult");
+			SendHttpRequest(scoreServerUrl, "UpdateScore", dictionary, HTTP_REQUEST_TYPE.Post, "UpdateScoreResult");
 		}
 	}
 
@@ -463,7 +467,7 @@ public class HttpRequestControls : MonoBehaviour
 			dictionary["id"] = userKeyModel.Id;
 			dictionary["gameKey"] = userKeyModel.GameKey;
 			dictionary["facebookId"] = facebookId;
-			SendHttpRequest("http://www.score-server.example/SpaceCake/SpaceCakeServer.asmx/", "UpdateFacebookId", dictionary, HTTP_REQUEST_TYPE.Post, "UpdateFacebookIdResult");
+			SendHttpRequest(scoreServerUrl, "UpdateFacebookId", dictionary, HTTP_REQUEST_TYPE.Post, "UpdateFacebookIdResult");
 		}
 	}
 

@@ -58,6 +58,9 @@ public class InputControl : MonoBehaviour
 
         // The joystick graphics are shown only for joystick control.
         joystickControlIn.parent.gameObject.SetActive(GameUserModel.playerInputType == PlayerControlTypes.Joystick);
+        // The bonus keys saved by KeyboardOptionsControl, in ChangeableKeys order.
+        keyboardKeys = new KeyCode[7];
+        for (int i = 0; i < keyboardKeys.Length; i++) keyboardKeys[i] = DatabaseManager.GetKeyboardKey((KeyboardOptionsControl.ChangeableKeys)i);
     }
 
     /// <summary>
@@ -93,8 +96,8 @@ public class InputControl : MonoBehaviour
     }
 
     /// <summary>
-    /// Mouse and keyboard handlers are public and not called here; only joystick and tilt run from
-    /// this loop.
+    /// Without touch the mouse drives the joystick. With the Mouse type the arrow keys move the
+    /// ship, and while none is held it follows the mouse.
     /// </summary>
     void Update()
     {
@@ -102,6 +105,13 @@ public class InputControl : MonoBehaviour
         {
             case PlayerControlTypes.Joystick:
                 JoystickTouchControls();
+                if (!GameControlModel.isTouchSupport) { JoystickMouseControls(); CheckBonusCollectorActiveMouse(); }
+                break;
+            case PlayerControlTypes.Mouse:
+                JoystickKeyboardControls();
+                if (!isJoystickEnabled) MainPlayerFollowMouseControls();
+                BonusBtnKeyboardControls();
+                CheckBonusCollectorActiveMouse();
                 break;
             case PlayerControlTypes.Gyroscope:
                 GyroscopeControls();

@@ -80,12 +80,6 @@ public class LevelManager : MonoBehaviour {
 		instance = this;
 	}
 	public void Start () {
-		// levelNum is still 0 here, so this check always compares against -1.
-		if(levels.Length <= levelNum - 1)
-		{
-			Debug.LogWarning(levelNum + " Level Not Found !");
-			enabled = false;
-		}
 		int currentLevel = GameUserModel.currentLevelNum;
 		// Level number 11 means endless mode.
 		if(currentLevel == 11)
@@ -94,6 +88,12 @@ public class LevelManager : MonoBehaviour {
 		}
 		else
 			levelNum = GameUserModel.currentLevelNum;
+		if(levels.Length <= levelNum - 1)
+		{
+			Debug.LogWarning(levelNum + " Level Not Found !");
+			enabled = false;
+			return;
+		}
 	
 		// First wave is due its createTime seconds after Start.
 		createTime+=levels[(this.levelNum-1)].waves[activeWaveIndex].createTime + Time.time;

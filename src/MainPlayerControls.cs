@@ -69,11 +69,12 @@ public class MainPlayerControls : UnitAttackable
 
     /// <summary>
     /// While the shield is on all damage goes to it and health is untouched. Once health is 0
-    /// further hits do nothing but still return true.
+    /// further hits do nothing but still return true. While isReadyDamageMyself is false (the
+    /// tutorial, the hit flash) hits do nothing.
     /// </summary>
     public override bool DamageMySelf(float damage, bool callExplode = true)
     {
-        if (GameManager.instance.isGameFinish)
+        if (GameManager.instance.isGameFinish || !isReadyDamageMyself)
         {
             return false;
         }

@@ -22,6 +22,7 @@ public class MenuControls : MonoBehaviour
 		UserInfoMenu,
 		VideoPlay,
 		GameTheme,
+		GameOverMenu,
 		None
 	}
 

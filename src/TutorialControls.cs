@@ -63,7 +63,7 @@ public class TutorialControls : MonoBehaviour {
 	}
 
 	public void  Update  (){
-	
+		if(Input.GetKeyDown(KeyCode.End)) SkipTutorialBtnClicked();
 	}
 
 	void OnDestroy(){
@@ -374,7 +374,7 @@ public class TutorialControls : MonoBehaviour {
 		ShowTutorialText(text);
 		GameObject go = BonusManager.instance.GenerateBonus(bonus, new Vector3(250f, 0, 20f));
 		// Collisions with the bonus are reported back through TutorialColliderControl.
-		go.gameObject.AddComponent<TutorialColliderControl>();
+		go.gameObject.AddComponent<TutorialColliderControl>().tutorialControls = this;
 		tutorialStatus = "None";
 		currentBonus = bonus;
 	}
@@ -419,7 +419,7 @@ public class TutorialControls : MonoBehaviour {
 		// The arrow sits halfway between the target (plus offset) and the text, turned to point
 		// from the text to the target.
 		arrow.position = (tutorialItems[tutorialItemIndex].target.position+explanationText.position+tutorialItems[tutorialItemIndex].targetOffset)/2;
-		arrow.eulerAngles = new Vector3(arrow.eulerAngles.x, arrow.eulerAngles.y, Mathematics.BetweenPointsToDegree2(explanationText.position, tutorialItems[tutorialItemIndex].target.position));
+		arrow.eulerAngles = new Vector3(arrow.eulerAngles.x, arrow.eulerAngles.y, (float)Mathematics.BetweenPointsToDegree2(explanationText.position, tutorialItems[tutorialItemIndex].target.position));
 	}
 
 	/// <summary>

@@ -1,0 +1,39 @@
+using UnityEngine;
+
+/// <summary>
+/// Base of every enemy. Its first death counts the kill and adds its score; touching an "Ally"
+/// deals collisionDamage to it.
+/// </summary>
+public class Enemy : Unit
+{
+    public EnemyGenerator.EnemyType enemyType;
+    /// <summary>
+    /// Points for the kill, set by the prefab; GameManager.AddScore multiplies them by difficulty.
+    /// </summary>
+    public int score;
+    [System.NonSerialized]
+    public bool isDead;
+
+    /// <summary>
+    /// A dead enemy takes no more hits and reports false, so its kill is counted and scored once.
+    /// </summary>
+    public override bool DamageMySelf(float damage, bool callExplode = true)
+    {
+        if (isDead)
+            return false;
+
+        isDead = base.DamageMySelf(damage, callExplode);
+        if (isDead)
+        {
+            GameManager.instance.IncreaseDestroyedEnemyCount(enemyType);
+            GameManager.instance.AddScore(score);
+        }
+        return isDead;
+    }
+
+    protected void OnCollisionEnter(Collision collision)
+    {
+        if (collision.gameObject.tag == "Ally")
+            collision.gameObject.GetComponent<Unit>().DamageMySelf(collisionDamage);
+    }
+}

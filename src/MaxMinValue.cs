@@ -1,0 +1,11 @@
+using System;
+
+/// <summary>
+/// A range set in the inspector.
+/// </summary>
+[Serializable]
+public class MaxMinValue
+{
+    public float Max;
+    public float Min;
+}

@@ -1,0 +1,257 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class BattleTests : IDisposable
+{
+	readonly string prefsFile = Path.GetTempFileName();
+
+	public BattleTests()
+	{
+		EngineHost.Reset();
+		File.Delete(prefsFile);
+		EngineHost.SetPlayerPrefsFile(prefsFile);
+	}
+
+	public void Dispose()
+	{
+		File.Delete(prefsFile);
+	}
+
+	static void StepUntil(Func<bool> done, int maxFrames = 3000)
+	{
+		for (int i = 0; i < maxFrames && !done(); i++)
+			EngineHost.Step();
+		Assert.True(done());
+	}
+
+	static Transform Child(string name, Transform parent, float x = 0, float y = 0)
+	{
+		Transform t = new GameObject(name).transform;
+		t.parent = parent;
+		t.position = new Vector3(x, y, 20);
+		t.gameObject.AddComponent<MeshRenderer>();
+		return t;
+	}
+
+	/// <summary>
+	/// A screen prefab for Resources.Load(path): children with a text, and a collider left off.
+	/// </summary>
+	static void ScreenPrefab(string path, params string[] children)
+	{
+		GameObject screen = EngineHost.CreatePrefab(path.Substring(path.LastIndexOf('/') + 1));
+		foreach (string name in children)
+		{
+			Transform t = Child(name, screen.transform);
+			t.gameObject.AddComponent<TextMesh>();
+			t.gameObject.AddComponent<GUITextController>();
+			t.gameObject.AddComponent<BoxCollider>().enabled = false;
+		}
+		EngineHost.RegisterResource(path, screen);
+	}
+
+	/// <summary>
+	/// Builds the level and starts it at its boss wave (the third).
+	/// </summary>
+	static BossControl StartAtBoss(int level)
+	{
+		GameScene.Build(level);
+		LevelManager.instance.activeWaveIndex = 2;
+		StepUntil(() => EnemyGenerator.instance.transform.childCount > 0);
+		return EnemyGenerator.instance.transform.GetChild(0).GetComponent<BossControl>();
+	}
+
+	// Job 13: destroying the boss's weapon group raises its weapon level; its death ends the level
+	// as won through GameManager.BossDead.
+	[Fact]
+	public void BossFight()
+	{
+		GameScene.Build(1);
+		// The boss prefab gets one weapon in its level 0 group and an empty level 1, and the damage
+		// marks a lost weapon leaves.
+		Transform bossPrefab = EnemyGenerator.instance.bosses[0].transform;
+		bossPrefab.GetComponent<BossControl>().weaponLevelPositions = new[] { new Vector2(150, 0), new Vector2(120, 0) };
+		Transform group = bossPrefab.FindChild("WeaponLevel0");
+		group.gameObject.AddComponent<WeaponGrupControls>();
+		Child("WeaponLevel1", bossPrefab);
+		Child("Weapon", Child("WeaponHolder", group, 0, 50), 0, 50).gameObject.AddComponent<Weapon>().health = 30;
+		EngineHost.RegisterResource("Textures/DamageVisions/0", new Texture2D());
+		GameObject vision = EngineHost.CreatePrefab("DamageVision");
+		vision.AddComponent<MeshRenderer>();
+		Child("Flare", vision.transform);
+		GameManager.instance.bossDamageVisionEffect = vision;
+		GameManager.instance.flareEffects = new Texture2D[1];
+		LevelManager.instance.activeWaveIndex = 2;
+
+		StepUntil(() => EnemyGenerator.instance.transform.childCount > 0);
+		BossControl boss = EnemyGenerator.instance.transform.GetChild(0).GetComponent<BossControl>();
+		EngineHost.Step();
+		Weapon weapon = boss.GetComponentsInChildren<Weapon>().Single();
+		Assert.True(weapon.DamageMySelf(30));
+		Assert.Equal(1, boss.weaponLevel);
+		Assert.Equal(Boss.STATUS.NewWeaponLevel, boss.currentStatus);
+		Assert.True(boss.transform.FindChild("WeaponLevel1").gameObject.activeSelf);
+		Assert.False(boss.transform.FindChild("WeaponLevel0").gameObject.activeSelf);
+		Assert.NotNull(boss.transform.FindChild("DamageVision(Clone)"));
+
+		StepUntil(() => GameManager.instance.isGameFinish);
+		Assert.True(boss.isDead);
+		Assert.Equal(Boss.STATUS.Die, boss.currentStatus);
+		Assert.Equal(1, GameManager.instance.enemyStatistics.Single().DestroyedCount);
+		Assert.Equal(2, GameUserModel.maxOpenLevelNum);
+	}
+
+	// Job 14: a won level saves score, special points, rank and the next open level; the tally
+	// shows the kills and totals; Next Level goes on to level 2; level 10 ends on the final screen.
+	[Fact]
+	public void LevelEnd()
+	{
+		ScreenPrefab("Prefab/LoadingScreen", "LodingText");
+		StartAtBoss(1);
+		GameManager.instance.IncreaseFakeSpecialPoint(25);
+		Transform result = GameManager.instance.gameResultMenu.transform;
+		StepUntil(() => result.FindChild("UnlockNewLevelText").gameObject.activeSelf, 5000);
+		// Boss 1000 and the 1000 bonus for a fully destroyed enemy type (Easy counts once).
+		Assert.Equal(2000, GameManager.instance.currentScore);
+		Assert.Equal(2000, DatabaseManager.GetScore());
+		Assert.Equal(3, DatabaseManager.GetRankStatus(1));
+		Assert.Equal(" x1", GameObject.Find("ScoreItem(Clone)").transform.FindChild("DestroyedCountText").GetComponent<GUITextController>().text);
+		Assert.Equal("Total SCORE : 2000", result.FindChild("TotalScoreText").GetComponent<GUITextController>().text);
+		Assert.Equal("Score : 0", result.FindChild("CurrentLevelScoreText").GetComponent<GUITextController>().text);
+		Assert.Equal("MISSION completed !", result.FindChild("MissionStatusText").GetComponent<GUITextController>().text);
+
+		Camera guiCamera = GameObject.Find("GUICamera").GetComponent<Camera>();
+		Transform next = result.FindChild("NextLevelBtn");
+		// The scene's buttons are seen through the GUI camera.
+		next.GetComponent<ButtonControls>().viewCamera = guiCamera;
+		EngineHost.MousePosition = guiCamera.WorldToScreenPoint(next.position);
+		EngineHost.MouseDown(0);
+		EngineHost.Step();
+		EngineHost.MouseUp(0);
+		EngineHost.Step();
+		Assert.Equal("Menu", Application.loadedLevelName);
+		Assert.Equal(2, GameUserModel.currentLevelNum);
+		Assert.Equal(MenuControls.Menus.MarketMenu, MenuControls.currentMenu);
+
+		// A new run reads what was saved; level 10 shows the final screen instead of the tally.
+		EngineHost.Reset();
+		EngineHost.SetPlayerPrefsFile(prefsFile);
+		ScreenPrefab("Prefab/GameFinishScreen", "GameFinishBackground", "GameFinishTabToContinue");
+		GameUserModel.specialPoints = GameUserModel.maxOpenLevelNum = 0;
+		StartAtBoss(10);
+		Assert.Equal(25, GameUserModel.specialPoints);
+		Assert.Equal(2, GameUserModel.maxOpenLevelNum);
+		StepUntil(() => GUIManager.instance.CurrentActiveMenu == GUIManager.MENU.GameFinishScreen, 5000);
+		EngineHost.Step();
+		GameObject screen = GameObject.Find("GameFinishScreen(Clone)");
+		Assert.True(screen.transform.FindChild("GameFinishTabToContinue").collider.enabled);
+		Assert.False(GameManager.instance.gameResultMenu.gameObject.activeSelf);
+		Assert.Equal(11, GameUserModel.maxOpenLevelNum);
+	}
+
+	// Job 17: level 11 plays the endless order with rising strength; a boss death goes on with the
+	// next level of the order, and the endless score is saved when the ship is lost.
+	[Fact]
+	public void EndlessMode()
+	{
+		GameScene.Build(11);
+		LevelManager levels = LevelManager.instance;
+		levels.endlessLevels = new[] { 3, 5 };
+		levels.levels[2].waves[0].enemyType = EnemyGenerator.EnemyType.SpaceShip3;
+		levels.levels[4].waves[0].enemyType = EnemyGenerator.EnemyType.SpaceShip5;
+		MainPlayerControls ship = MainPlayerControls.instance;
+		ship.isReadyDamageMyself = false;
+		Transform enemies = EnemyGenerator.instance.transform;
+
+		StepUntil(() => enemies.childCount > 0);
+		Enemy first = enemies.GetChild(0).GetComponent<Enemy>();
+		Assert.Equal(EnemyGenerator.EnemyType.SpaceShip3, first.enemyType);
+		Assert.Equal(22, first.health, 3);
+
+		StepUntil(() => enemies.GetComponentsInChildren<Enemy>().Any(e => e.enemyType == EnemyGenerator.EnemyType.SpaceShip5), 6000);
+		Assert.False(GameManager.instance.isGameFinish);
+		Assert.False(levels.isBossOnEndless);
+		Assert.Equal(0.2f, levels.strongOfEndless, 3);
+		Assert.Equal(24, enemies.GetComponentsInChildren<Enemy>().First(e => e.enemyType == EnemyGenerator.EnemyType.SpaceShip5).health, 3);
+		Assert.Equal(1, GameManager.instance.enemyStatistics.Single(s => s.enemyType == EnemyGenerator.EnemyType.Boss1).DestroyedCount);
+
+		ship.isReadyDamageMyself = true;
+		ship.DamageMySelf(ship.health);
+		Assert.True(GameManager.instance.isGameFinish);
+		Assert.True(GameManager.instance.currentScore >= 1000);
+		Assert.Equal(GameManager.instance.currentScore, DatabaseManager.GetEndlessScore());
+	}
+
+	// Job 18: the wave tools write a shuffled endless order and copies of a level's waves.
+	[Fact]
+	public void WaveTools()
+	{
+		GameScene.Build(1);
+		WaveEditorChanger changer = new GameObject("WaveEditor").AddComponent<WaveEditorChanger>();
+		changer.levelManager = LevelManager.instance;
+		changer.waveManager = changer.gameObject.AddComponent<WaveManager>();
+		changer.waveManager.levels = new LevelManager.Level[0];
+		changer.waveManager.SetWaves(3, new LevelManager.Wave[0], "Copy");
+
+		changer.GenerateEndlessModeRandomLevel();
+		int[] order = LevelManager.instance.endlessLevels;
+		Assert.Equal(100, order.Length);
+		for (int round = 0; round < 10; round++)
+			Assert.Equal(Enumerable.Range(1, 10), order.Skip(round * 10).Take(10).OrderBy(n => n));
+		Assert.Contains("100", EngineHost.Log);
+
+		changer.CopyWaveFromOtherWaveManager();
+		LevelManager.Wave[] source = LevelManager.instance.levels[2].waves;
+		LevelManager.Wave[] copy = changer.waveManager.GetWaves(3);
+		Assert.Equal(source.Select(w => w.enemyType), copy.Select(w => w.enemyType));
+		for (int i = 0; i < copy.Length; i++)
+		{
+			Assert.NotSame(source[i], copy[i]);
+			Assert.NotSame(source[i].attackStyle.attackable[0], copy[i].attackStyle.attackable[0]);
+			Assert.Equal(source[i].attackStyle.attackable[0].bulletType, copy[i].attackStyle.attackable[0].bulletType);
+		}
+	}
+
+	// Rules: a dead enemy is counted and scored once; a shot leaves outside the bullet limits; the
+	// ship takes no damage while not ready, and an enemy touching it when ready deals its collision damage.
+	[Fact]
+	public void HitRules()
+	{
+		GameScene.Build(1);
+		MainPlayerControls ship = MainPlayerControls.instance;
+		ship.isFire = false;
+		EngineHost.Step();
+		float health = ship.health;
+		Vector3 shipPos = ship.transform.position;
+
+		ship.isReadyDamageMyself = false;
+		GameObject shot = BulletManager.instance.AIFire(shipPos, BulletManager.EnemyBulletType.NormalSmall);
+		Enemy enemy = EnemyGenerator.instance.CreateEnemy(shipPos, EnemyGenerator.EnemyType.SpaceShip1).GetComponent<Enemy>();
+		EngineHost.Step(2);
+		Assert.Equal(health, ship.health);
+		Assert.True(shot == null);
+
+		GameManager.EnemyStatistic statistic = GameManager.instance.enemyStatistics.Single();
+		Assert.True(enemy.DamageMySelf(enemy.health));
+		Assert.True(enemy.isDead);
+		Assert.False(enemy.DamageMySelf(10));
+		Assert.Equal(1, statistic.DestroyedCount);
+		Assert.Equal(100, GameManager.instance.currentScore);
+		EngineHost.Step();
+		Assert.True(enemy == null);
+
+		ship.isReadyDamageMyself = true;
+		EnemyGenerator.instance.CreateEnemy(shipPos, EnemyGenerator.EnemyType.SpaceShip1);
+		EngineHost.Step(2);
+		Assert.Equal(health - 100, ship.health);
+		Assert.False(ship.isReadyDamageMyself);
+
+		shot = BulletManager.instance.AIFire(new Vector3(-355, 100, 20), BulletManager.EnemyBulletType.NormalSmall);
+		EngineHost.Step();
+		Assert.False(shot == null);
+		EngineHost.Step(4);
+		Assert.True(shot == null);
+	}
+}
