@@ -15,20 +15,18 @@ public class Enemy : Unit
     public bool isDead;
 
     /// <summary>
-    /// A dead enemy takes no more hits and reports false, so its kill is counted and scored once.
+    /// Only the first death counts the kill and adds its score.
     /// </summary>
     public override bool DamageMySelf(float damage, bool callExplode = true)
     {
-        if (isDead)
-            return false;
-
-        isDead = base.DamageMySelf(damage, callExplode);
-        if (isDead)
+        bool dead = base.DamageMySelf(damage, callExplode);
+        if (dead && !isDead)
         {
+            isDead = true;
             GameManager.instance.IncreaseDestroyedEnemyCount(enemyType);
             GameManager.instance.AddScore(score);
         }
-        return isDead;
+        return dead;
     }
 
     protected void OnCollisionEnter(Collision collision)

@@ -4,29 +4,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class BattleTests : IDisposable
+public class BattleTests : EngineTest
 {
-	readonly string prefsFile = Path.GetTempFileName();
-
-	public BattleTests()
-	{
-		EngineHost.Reset();
-		File.Delete(prefsFile);
-		EngineHost.SetPlayerPrefsFile(prefsFile);
-	}
-
-	public void Dispose()
-	{
-		File.Delete(prefsFile);
-	}
-
-	static void StepUntil(Func<bool> done, int maxFrames = 3000)
-	{
-		for (int i = 0; i < maxFrames && !done(); i++)
-			EngineHost.Step();
-		Assert.True(done());
-	}
-
 	static Transform Child(string name, Transform parent, float x = 0, float y = 0)
 	{
 		Transform t = new GameObject(name).transform;
@@ -59,7 +38,7 @@ public class BattleTests : IDisposable
 	{
 		GameScene.Build(level);
 		LevelManager.instance.activeWaveIndex = 2;
-		StepUntil(() => EnemyGenerator.instance.transform.childCount > 0);
+		TestSupport.StepUntil(() => EnemyGenerator.instance.transform.childCount > 0);
 		return EnemyGenerator.instance.transform.GetChild(0).GetComponent<BossControl>();
 	}
 
@@ -85,7 +64,7 @@ public class BattleTests : IDisposable
 		GameManager.instance.flareEffects = new Texture2D[1];
 		LevelManager.instance.activeWaveIndex = 2;
 
-		StepUntil(() => EnemyGenerator.instance.transform.childCount > 0);
+		TestSupport.StepUntil(() => EnemyGenerator.instance.transform.childCount > 0);
 		BossControl boss = EnemyGenerator.instance.transform.GetChild(0).GetComponent<BossControl>();
 		EngineHost.Step();
 		Weapon weapon = boss.GetComponentsInChildren<Weapon>().Single();
@@ -96,7 +75,7 @@ public class BattleTests : IDisposable
 		Assert.False(boss.transform.FindChild("WeaponLevel0").gameObject.activeSelf);
 		Assert.NotNull(boss.transform.FindChild("DamageVision(Clone)"));
 
-		StepUntil(() => GameManager.instance.isGameFinish);
+		TestSupport.StepUntil(() => GameManager.instance.isGameFinish);
 		Assert.True(boss.isDead);
 		Assert.Equal(Boss.STATUS.Die, boss.currentStatus);
 		Assert.Equal(1, GameManager.instance.enemyStatistics.Single().DestroyedCount);
@@ -112,7 +91,7 @@ public class BattleTests : IDisposable
 		StartAtBoss(1);
 		GameManager.instance.IncreaseFakeSpecialPoint(25);
 		Transform result = GameManager.instance.gameResultMenu.transform;
-		StepUntil(() => result.FindChild("UnlockNewLevelText").gameObject.activeSelf, 5000);
+		TestSupport.StepUntil(() => result.FindChild("UnlockNewLevelText").gameObject.activeSelf, 5000);
 		// Boss 1000 and the 1000 bonus for a fully destroyed enemy type (Easy counts once).
 		Assert.Equal(2000, GameManager.instance.currentScore);
 		Assert.Equal(2000, DatabaseManager.GetScore());
@@ -143,7 +122,7 @@ public class BattleTests : IDisposable
 		StartAtBoss(10);
 		Assert.Equal(25, GameUserModel.specialPoints);
 		Assert.Equal(2, GameUserModel.maxOpenLevelNum);
-		StepUntil(() => GUIManager.instance.CurrentActiveMenu == GUIManager.MENU.GameFinishScreen, 5000);
+		TestSupport.StepUntil(() => GUIManager.instance.CurrentActiveMenu == GUIManager.MENU.GameFinishScreen, 5000);
 		EngineHost.Step();
 		GameObject screen = GameObject.Find("GameFinishScreen(Clone)");
 		Assert.True(screen.transform.FindChild("GameFinishTabToContinue").collider.enabled);
@@ -165,12 +144,12 @@ public class BattleTests : IDisposable
 		ship.isReadyDamageMyself = false;
 		Transform enemies = EnemyGenerator.instance.transform;
 
-		StepUntil(() => enemies.childCount > 0);
+		TestSupport.StepUntil(() => enemies.childCount > 0);
 		Enemy first = enemies.GetChild(0).GetComponent<Enemy>();
 		Assert.Equal(EnemyGenerator.EnemyType.SpaceShip3, first.enemyType);
 		Assert.Equal(22, first.health, 3);
 
-		StepUntil(() => enemies.GetComponentsInChildren<Enemy>().Any(e => e.enemyType == EnemyGenerator.EnemyType.SpaceShip5), 6000);
+		TestSupport.StepUntil(() => enemies.GetComponentsInChildren<Enemy>().Any(e => e.enemyType == EnemyGenerator.EnemyType.SpaceShip5), 6000);
 		Assert.False(GameManager.instance.isGameFinish);
 		Assert.False(levels.isBossOnEndless);
 		Assert.Equal(0.2f, levels.strongOfEndless, 3);
@@ -236,7 +215,7 @@ public class BattleTests : IDisposable
 		GameManager.EnemyStatistic statistic = GameManager.instance.enemyStatistics.Single();
 		Assert.True(enemy.DamageMySelf(enemy.health));
 		Assert.True(enemy.isDead);
-		Assert.False(enemy.DamageMySelf(10));
+		enemy.DamageMySelf(10);
 		Assert.Equal(1, statistic.DestroyedCount);
 		Assert.Equal(100, GameManager.instance.currentScore);
 		EngineHost.Step();

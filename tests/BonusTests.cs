@@ -3,29 +3,8 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-public class BonusTests : IDisposable
+public class BonusTests : EngineTest
 {
-	readonly string prefsFile = Path.GetTempFileName();
-
-	public BonusTests()
-	{
-		EngineHost.Reset();
-		File.Delete(prefsFile);
-		EngineHost.SetPlayerPrefsFile(prefsFile);
-	}
-
-	public void Dispose()
-	{
-		File.Delete(prefsFile);
-	}
-
-	static void StepUntil(Func<bool> done, int maxFrames = 3000)
-	{
-		for (int i = 0; i < maxFrames && !done(); i++)
-			EngineHost.Step();
-		Assert.True(done());
-	}
-
 	/// <summary>
 	/// Level 1 as the menu starts it, with the saved input type and stock bonuses of each kind; the
 	/// waves are held back.
@@ -78,7 +57,7 @@ public class BonusTests : IDisposable
 		Camera guiCamera = GameObject.Find("InputControl").GetComponent<InputControl>().guiCamera;
 		Vector3 puller = guiCamera.WorldToScreenPoint(GameObject.Find("BonusPullerCollider").transform.position);
 		EngineHost.SetTouches(new Touch(1, puller, TouchPhase.Began));
-		StepUntil(() => far == null, 200);
+		TestSupport.StepUntil(() => far == null, 200);
 		Assert.Equal(1, GameUserModel.explodeAllCount);
 		EngineHost.SetTouches(new Touch(1, puller, TouchPhase.Ended));
 		EngineHost.Step();
@@ -128,7 +107,7 @@ public class BonusTests : IDisposable
 		Assert.Equal(start.x, ship.transform.position.x, 1);
 
 		EngineHost.MousePosition = Camera.main.WorldToScreenPoint(new Vector3(-100, -100, 20));
-		StepUntil(() => Vector2.Distance(ship.transform.position, new Vector2(-100, -100)) < 5, 200);
+		TestSupport.StepUntil(() => Vector2.Distance(ship.transform.position, new Vector2(-100, -100)) < 5, 200);
 
 		EngineHost.KeyDown(KeyCode.G);
 		EngineHost.Step();
@@ -152,14 +131,14 @@ public class BonusTests : IDisposable
 		Assert.True(tutorial.gameObject.activeInHierarchy);
 		Assert.False(LevelManager.instance.gameObject.activeInHierarchy);
 		Transform bonuses = BonusManager.instance.transform;
-		StepUntil(() => bonuses.childCount == 1, 200);
+		TestSupport.StepUntil(() => bonuses.childCount == 1, 200);
 		Transform crystal = bonuses.GetChild(0);
 		Assert.Equal(BonusManager.BONUS.SpecialPoint, crystal.GetComponent<BonusControl>().bonus);
-		StepUntil(() => crystal == null);
-		StepUntil(() => bonuses.childCount == 1, 5);
+		TestSupport.StepUntil(() => crystal == null);
+		TestSupport.StepUntil(() => bonuses.childCount == 1, 5);
 
 		EngineHost.MousePosition = Camera.main.WorldToScreenPoint(new Vector3(-100, 0, 20));
-		StepUntil(() => tutorial.tutorialStatus == "SpecialPointInfo");
+		TestSupport.StepUntil(() => tutorial.tutorialStatus == "SpecialPointInfo");
 		EngineHost.KeyDown(KeyCode.End);
 		EngineHost.Step();
 		Assert.Equal(MenuControls.Menus.MarketMenu, MenuControls.currentMenu);

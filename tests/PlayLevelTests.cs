@@ -4,29 +4,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class PlayLevelTests : IDisposable
+public class PlayLevelTests : EngineTest
 {
-	readonly string prefsFile = Path.GetTempFileName();
-
-	public PlayLevelTests()
-	{
-		EngineHost.Reset();
-		File.Delete(prefsFile);
-		EngineHost.SetPlayerPrefsFile(prefsFile);
-	}
-
-	public void Dispose()
-	{
-		File.Delete(prefsFile);
-	}
-
-	static void StepUntil(Func<bool> done, int maxFrames = 3000)
-	{
-		for (int i = 0; i < maxFrames && !done(); i++)
-			EngineHost.Step();
-		Assert.True(done());
-	}
-
 	// Job 11: a wave spawns and moves by its style, the ship's fire kills and scores, a destroyed
 	// group drops its bonus, an enemy bullet hurts the ship and losing all health fails the level.
 	[Fact]
@@ -38,7 +17,7 @@ public class PlayLevelTests : IDisposable
 		Transform bonuses = BonusManager.instance.transform;
 		MainPlayerControls ship = MainPlayerControls.instance;
 
-		StepUntil(() => enemies.childCount > 0);
+		TestSupport.StepUntil(() => enemies.childCount > 0);
 		MoveWayPointSystemControl first = enemies.GetChild(0).GetComponent<MoveWayPointSystemControl>();
 		Assert.Equal(EnemyGenerator.EnemyType.SpaceShip1, first.enemyType);
 		Assert.Equal(30, first.health);
@@ -48,28 +27,28 @@ public class PlayLevelTests : IDisposable
 		Assert.Equal(0, first.transform.position.y, 1);
 
 		GameManager.EnemyStatistic statistic = GameManager.instance.enemyStatistics[0];
-		StepUntil(() => statistic.DestroyedCount == 1);
+		TestSupport.StepUntil(() => statistic.DestroyedCount == 1);
 		Assert.Equal(200, GameManager.instance.currentScore);
 		Assert.Equal("200", GUIManager.instance.scoreText.text);
 
-		StepUntil(() => statistic.DestroyedCount == 3);
+		TestSupport.StepUntil(() => statistic.DestroyedCount == 3);
 		Assert.Equal(3, statistic.CreateCount);
 		Assert.Equal(BonusManager.BONUS.WeaponUpgrade, bonuses.GetChild(0).GetComponent<BonusControl>().bonus);
 
-		StepUntil(() => ship.isReadyDamageMyself);
+		TestSupport.StepUntil(() => ship.isReadyDamageMyself);
 		float health = ship.health;
 		BulletManager.instance.AIFire(ship.transform.position, BulletManager.EnemyBulletType.NormalSmall);
-		StepUntil(() => ship.health < health, 5);
+		TestSupport.StepUntil(() => ship.health < health, 5);
 		Assert.Equal(health - 40, ship.health);
 		Assert.False(ship.isReadyDamageMyself);
 
-		StepUntil(() => ship.isReadyDamageMyself);
+		TestSupport.StepUntil(() => ship.isReadyDamageMyself);
 		ship.health = 30;
 		BulletManager.instance.AIFire(ship.transform.position, BulletManager.EnemyBulletType.NormalSmall);
-		StepUntil(() => GameManager.instance.isGameFinish, 5);
-		StepUntil(() => GameManager.instance.gameResultMenu.gameObject.activeSelf, 200);
+		TestSupport.StepUntil(() => GameManager.instance.isGameFinish, 5);
+		TestSupport.StepUntil(() => GameManager.instance.gameResultMenu.gameObject.activeSelf, 200);
 		Transform result = GameManager.instance.gameResultMenu.transform;
-		StepUntil(() => !result.FindChild("NextLevelBtn").gameObject.activeSelf, 1000);
+		TestSupport.StepUntil(() => !result.FindChild("NextLevelBtn").gameObject.activeSelf, 1000);
 		Assert.Equal("MISSION Failed !", result.FindChild("MissionStatusText").GetComponent<GUITextController>().text);
 		Assert.Equal(GameManager.instance.currentScore, DatabaseManager.GetScore());
 		Assert.Equal(1, GameUserModel.maxOpenLevelNum);

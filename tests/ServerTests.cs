@@ -11,9 +11,8 @@ using UnityEngine;
 using Xunit;
 
 // Sign-up, leaderboards and Facebook on the menu scene's objects, against the stand-in server.
-public class ServerTests : IDisposable
+public class ServerTests : EngineTest
 {
-	readonly string prefsFile = Path.GetTempFileName();
 	readonly string url;
 	readonly ScoreServer server;
 	MenuControls menu;
@@ -22,19 +21,16 @@ public class ServerTests : IDisposable
 
 	public ServerTests()
 	{
-		EngineHost.Reset();
-		File.Delete(prefsFile);
-		EngineHost.SetPlayerPrefsFile(prefsFile);
 		int port = FreePort();
 		url = $"http://127.0.0.1:{port}/SpaceCake/SpaceCakeServer.asmx/";
 		server = new ScoreServer(port);
 		server.Start();
 	}
 
-	public void Dispose()
+	public override void Dispose()
 	{
 		server.Stop();
-		File.Delete(prefsFile);
+		base.Dispose();
 	}
 
 	static int FreePort()

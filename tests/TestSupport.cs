@@ -1,4 +1,7 @@
+using System;
+using System.IO;
 using UnityEngine;
+using Xunit;
 
 /// <summary>
 /// Input the tests give the engine stand-in the way a player would.
@@ -15,5 +18,32 @@ public static class TestSupport
 		EngineHost.Step();
 		EngineHost.MouseUp(0);
 		EngineHost.Step();
+	}
+
+	public static void StepUntil(Func<bool> done, int maxFrames = 3000)
+	{
+		for (int i = 0; i < maxFrames && !done(); i++)
+			EngineHost.Step();
+		Assert.True(done());
+	}
+}
+
+/// <summary>
+/// A fresh engine for each test, with a PlayerPrefs file of its own.
+/// </summary>
+public abstract class EngineTest : IDisposable
+{
+	protected readonly string prefsFile = Path.GetTempFileName();
+
+	protected EngineTest()
+	{
+		EngineHost.Reset();
+		File.Delete(prefsFile);
+		EngineHost.SetPlayerPrefsFile(prefsFile);
+	}
+
+	public virtual void Dispose()
+	{
+		File.Delete(prefsFile);
 	}
 }
