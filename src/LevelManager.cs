@@ -92,7 +92,6 @@ public class LevelManager : MonoBehaviour {
 		{
 			Debug.LogWarning(levelNum + " Level Not Found !");
 			enabled = false;
-			return;
 		}
 	
 		// First wave is due its createTime seconds after Start.
