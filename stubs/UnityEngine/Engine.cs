@@ -265,7 +265,6 @@ namespace UnityEngine
 					if (Copy(item, type.GetGenericArguments()[0], map, depth + 1, engine, out object e)) dst.Add(e); else return false;
 				result = dst; return true;
 			}
-			if (value is Dictionary<string, float> d) { result = new Dictionary<string, float>(d); return true; }
 			if (type.IsClass && (type.Assembly == engineAssembly || type.IsDefined(typeof(SerializableAttribute), false) && !(type.Namespace ?? "").StartsWith("System")))
 			{
 				Type vt = value.GetType();

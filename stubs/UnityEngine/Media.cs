@@ -111,12 +111,10 @@ namespace UnityEngine
 
 	public class Animation : Behaviour
 	{
-		public AnimationClip clip;
 		internal List<AnimationState> states = new List<AnimationState>();
 		public AnimationState this[string name] => states.FirstOrDefault(s => s.name == name);
 		public bool isPlaying => states.Any(s => s.isPlaying);
 		public void AddClip(AnimationClip clip, string newName) { states.RemoveAll(s => s.name == newName); states.Add(new AnimationState { name = newName, clip = clip }); }
-		public bool Play() => clip != null && Play(states.FirstOrDefault(s => s.clip == clip)?.name ?? clip.name);
 		public bool Play(string animation)
 		{
 			AnimationState st = this[animation];
@@ -126,6 +124,5 @@ namespace UnityEngine
 			st.playing = st.enabled = true;
 			return true;
 		}
-		public void Stop() { foreach (AnimationState s in states) s.playing = s.enabled = false; }
 	}
 }
