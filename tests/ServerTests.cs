@@ -42,13 +42,14 @@ public class ServerTests : EngineTest
 		return port;
 	}
 
-	static void StepUntil(Func<bool> done)
+	// While a request is out a frame lasts its 20 ms, so that the request's time-out is real time.
+	void StepUntil(Func<bool> done)
 	{
 		Stopwatch watch = Stopwatch.StartNew();
-		while (!done() && watch.ElapsedMilliseconds < 10000)
+		while (!done() && watch.ElapsedMilliseconds < 20000)
 		{
 			EngineHost.Step();
-			Thread.Sleep(1);
+			Thread.Sleep(http.isRequestCompleted ? 1 : 20);
 		}
 		Assert.True(done());
 	}
