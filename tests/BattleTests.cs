@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -115,8 +113,7 @@ public class BattleTests : EngineTest
 		Assert.Equal(MenuControls.Menus.MarketMenu, MenuControls.currentMenu);
 
 		// A new run reads what was saved; level 10 shows the final screen instead of the tally.
-		EngineHost.Reset();
-		EngineHost.SetPlayerPrefsFile(prefsFile);
+		Restart();
 		ScreenPrefab("Prefab/GameFinishScreen", "GameFinishBackground", "GameFinishTabToContinue");
 		GameUserModel.specialPoints = GameUserModel.maxOpenLevelNum = 0;
 		StartAtBoss(10);

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 using Menus = MenuControls.Menus;
@@ -8,17 +7,9 @@ using Menus = MenuControls.Menus;
 /// Jobs 3 to 7 (options, keyboard keys, tilt, difficulty and level, market and ship), clicked
 /// through ButtonControls, and the saved-state rules they rest on.
 /// </summary>
-public class SavedStateTests
+public class SavedStateTests : EngineTest
 {
-	static string prefs;
 	static GameObject manager, messageBox;
-
-	static void Fresh(bool samePrefs = false)
-	{
-		EngineHost.Reset();
-		if (!samePrefs) prefs = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
-		EngineHost.SetPlayerPrefsFile(prefs);
-	}
 
 	static GameObject Obj(string name, Transform parent, float x = 0, float y = 0)
 	{
@@ -74,7 +65,6 @@ public class SavedStateTests
 	[Fact]
 	public void OptionsAreSavedAndComeBackAfterRestart()
 	{
-		Fresh();
 		GameObject menu = Menu(Menus.OptionsMenu)[0];
 		Transform t = menu.transform;
 		OptionsMenuControls o = menu.AddComponent<OptionsMenuControls>();
@@ -106,7 +96,7 @@ public class SavedStateTests
 		// A new start: fresh values in memory, then the Manager's DatabaseManager loads the file.
 		GameUserModel.IsSoundOn = GameUserModel.IsMusicOn = true;
 		GameUserModel.playerInputType = InputControl.PlayerControlTypes.Joystick;
-		Fresh(true);
+		Restart();
 		Obj("Manager", null).AddComponent<DatabaseManager>();
 		Assert.Equal((false, false, InputControl.PlayerControlTypes.Mouse), (GameUserModel.IsSoundOn, GameUserModel.IsMusicOn, GameUserModel.playerInputType));
 	}
@@ -114,7 +104,6 @@ public class SavedStateTests
 	[Fact]
 	public void KeyboardKeyIsSavedAndAKeyInUseIsRefused()
 	{
-		Fresh();
 		GameObject menu = Menu(Menus.KeyboardOptionsMenu)[0];
 		KeyboardOptionsControl k = menu.AddComponent<KeyboardOptionsControl>();
 		k.keyTransforms = new Transform[7];
@@ -140,7 +129,6 @@ public class SavedStateTests
 	[Fact]
 	public void TiltSliderCalibrateOkAndDefault()
 	{
-		Fresh();
 		GameObject menu = Menu(Menus.GyroscopeOptionsMenu, Menus.OptionsMenu)[0];
 		GyroscopeMenuControls g = menu.AddComponent<GyroscopeMenuControls>();
 		g.slider = Obj("SlideBarContoller", menu.transform, 30, -100).transform;
@@ -184,7 +172,6 @@ public class SavedStateTests
 	[Fact]
 	public void DifficultyIsSavedAndTheLevelPageShowsOpenLevelsAndRanks()
 	{
-		Fresh();
 		DatabaseManager.SaveShowedFirstGame();
 		DatabaseManager.SetMaxOpenLevelNum(3);
 		DatabaseManager.SetRankStatus(2, 3);
@@ -243,7 +230,6 @@ public class SavedStateTests
 	[Fact]
 	public void MarketBuysWithPointsAndSavesShipAndCountsOnStart()
 	{
-		Fresh();
 		DatabaseManager.SaveShowedFirstGame();
 		(GameUserModel.specialPoints, GameUserModel.speedStep, GameUserModel.laserCount) = (100, 2, 0);
 		DatabaseManager.SaveSpecialPoints();
@@ -308,7 +294,6 @@ public class SavedStateTests
 	[Fact]
 	public void FirstRunDefaultsAndWhatSettersKeepInStep()
 	{
-		Fresh();
 		DatabaseManager db = Obj("Manager", null).AddComponent<DatabaseManager>();
 		Assert.True(GameUserModel.IsSoundOn && GameUserModel.IsMusicOn && GameControlModel.isFirstGame);
 		Assert.Equal((1, MainPlayerControls.MAINPLAYER_TYPE.Red, InputControl.PlayerControlTypes.Joystick, GameManager.GameDifficulty.Easy),
@@ -332,7 +317,7 @@ public class SavedStateTests
 
 		// Restart on a phone: the saved values come back, touch only.
 		GameUserModel.userKey = null;
-		Fresh(true);
+		Restart();
 		EngineHost.Platform = RuntimePlatform.Android;
 		Obj("Manager", null).AddComponent<DatabaseManager>();
 		Assert.False(GameControlModel.isFirstGame);

@@ -42,6 +42,15 @@ public abstract class EngineTest : IDisposable
 		EngineHost.SetPlayerPrefsFile(prefsFile);
 	}
 
+	/// <summary>
+	/// A new run of the game: a fresh engine on the same PlayerPrefs file.
+	/// </summary>
+	protected void Restart()
+	{
+		EngineHost.Reset();
+		EngineHost.SetPlayerPrefsFile(prefsFile);
+	}
+
 	public virtual void Dispose()
 	{
 		File.Delete(prefsFile);

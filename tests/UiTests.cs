@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -7,15 +6,10 @@ using Xunit;
 /// <summary>
 /// Jobs 1 (menu navigation), 10 (intro) and 15 (pause and layout), clicked through ButtonControls.
 /// </summary>
-public class UiTests
+public class UiTests : EngineTest
 {
-	static string prefsFile;
-
-	static void Fresh()
+	public UiTests()
 	{
-		EngineHost.Reset();
-		prefsFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
-		EngineHost.SetPlayerPrefsFile(prefsFile);
 		GameControlModel.isSplashVideoShowed = false;
 		MenuControls.currentMenu = MenuControls.Menus.StartScreen;
 	}
@@ -145,7 +139,6 @@ public class UiTests
 	[Fact]
 	public void MenuNavigation()
 	{
-		Fresh();
 		AudioClip tap = Sound("TabToContinueBtnClick");
 		GameControlModel.isSplashVideoShowed = true;
 		BuildMenu();
@@ -200,7 +193,6 @@ public class UiTests
 	[Fact]
 	public void Intro()
 	{
-		Fresh();
 		EngineHost.RegisterScene("Menu", BuildMenu);
 		Application.LoadLevel("Menu");
 		EngineHost.Step(300);
@@ -279,7 +271,6 @@ public class UiTests
 	[Fact]
 	public void PauseAndLayout()
 	{
-		Fresh();
 		DatabaseManager.SaveShowedFirstGame();
 		AudioClip pauseMusic = Sound("PauseMenuBackground"), levelMusic = Sound("GameBackground1");
 		GameUserModel.currentLevelNum = 1;
@@ -341,7 +332,6 @@ public class UiTests
 	[Fact]
 	public void ButtonAndSoundRules()
 	{
-		Fresh();
 		MakeCamera();
 		GameObject link = Button("Link", null, 0, 0, null, "LinkWebsiteBtnClicked");
 		link.AddComponent<AboutUsMenu>();
