@@ -22,7 +22,7 @@ public class ServerTests : EngineTest
 	public ServerTests()
 	{
 		int port = FreePort();
-		url = $"http://127.0.0.1:{port}/SpaceCake/SpaceCakeServer.asmx/";
+		url = $"http://127.0.0.1:{port}/";
 		server = new ScoreServer(port);
 		server.Start();
 	}
@@ -106,7 +106,7 @@ public class ServerTests : EngineTest
 		DatabaseManager database = manager.AddComponent<DatabaseManager>();
 		http = manager.AddComponent<HttpRequestControls>();
 		http.scoreServerUrl = url;
-		http.facebookUrl = url.Replace("SpaceCake/SpaceCakeServer.asmx/", "");
+		http.facebookUrl = url;
 		http.facebook = manager.AddComponent<FacebookConnection>();
 		Transform camera = Child("MainCamera", null);
 		camera.tag = "MainCamera";
