@@ -17,10 +17,9 @@ public class AndroidHelper : MonoBehaviour
     private AndroidJavaObject _objFacebook;
 
     /// <summary>
-    /// Runs on construction, before Unity sets up the component, so gameObject and the Java object
-    /// are used early.
+    /// Runs when the component is added, once gameObject is set, so the Java object is ready before Login.
     /// </summary>
-    public AndroidHelper()
+    private void Awake()
     {
         if (_objFacebook == null)
         {

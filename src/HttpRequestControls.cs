@@ -18,7 +18,7 @@ public class HttpRequestControls : MonoBehaviour
 		Post
 	}
 
-	private const string SPACE_CAKE_SERVER_BASE_URL = "http://www.score-server.example/SpaceCake/SpaceCakeServer.asmx/";
+	private const string SPACE_CAKE_SERVER_BASE_URL = "https://www.score-server.example/SpaceCake/SpaceCakeServer.asmx/";
 
 	private const string FB_BASE_URL = "https://graph.facebook.com/";
 
@@ -137,7 +137,15 @@ public class HttpRequestControls : MonoBehaviour
 		result = result.Replace("<?xml version=\"1.0\" encoding=\"utf-8\"?>", string.Empty);
 		result = result.Replace("<string xmlns=\"http://tempuri.org/\">", string.Empty);
 		result = result.Replace("</string>", string.Empty);
-		lastRequestResult = JSONNode.Parse(result);
+		try
+		{
+			lastRequestResult = JSONNode.Parse(result);
+		}
+		catch (Exception ex)
+		{
+			HttpRequestFailed(ex.Message, isShowLoadingLabel);
+			yield break;
+		}
 		if (lastRequestResult["ResultType"] != null && lastRequestResult["ResultType"].AsInt == 0)
 		{
 			HttpRequestFailed((string)lastRequestResult["Message"], isShowLoadingLabel);
@@ -199,12 +207,14 @@ public class HttpRequestControls : MonoBehaviour
 	public IEnumerator GetFacebookPicture(string url, string returnFunction = null)
 	{
 		isRequestCompleted = false;
+		isLastRequestSucces = false;
 		lastRequestTexture = null;
 		WWW www = new WWW(url);
 		yield return www;
-		if (www.texture != null)
+		if (string.IsNullOrEmpty(www.error) && www.texture != null)
 		{
 			lastRequestTexture = www.texture;
+			isLastRequestSucces = true;
 			if (!string.IsNullOrEmpty(returnFunction))
 			{
 				gameObject.SendMessage(returnFunction);

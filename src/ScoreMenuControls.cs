@@ -281,7 +281,7 @@ public class ScoreMenuControls : BaseMenu {
 		pageNumber += nextPage;
 		switch(currentScoreResultType) {
 		case SCORE_RESULT_TYPE.Facebook:
-			SetQueueFacebookList();
+			StartCoroutine(DownloadFacebookFriendPicture());
 			break;
 		case SCORE_RESULT_TYPE.Global:
 			httpRequestControls.GetQueueList(pageNumber);
@@ -324,9 +324,9 @@ public class ScoreMenuControls : BaseMenu {
 		{
 			for(int j = 1 ; j <= list.Count-1 ; j++)
 			{
-				// A swap happens when the earlier score is greater, so the list ends in ascending
+				// A swap happens when the earlier score is smaller, so the list ends in descending
 				// score order. The outer loop only counts passes.
-				if(list[j-1].Score > list[j].Score)
+				if(list[j-1].Score < list[j].Score)
 				{
 					FacebookUserInfo temp = list[j-1];
 					list[j-1] = list[j];

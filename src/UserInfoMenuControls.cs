@@ -111,7 +111,7 @@ public class UserInfoMenuControls : BaseMenu
 	{
 		bool IsEmailCorrect =true;
 		
-		Regex regex = new Regex (@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,3})+)$");
+		Regex regex = new Regex (@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$");
         Match match = regex.Match (userEmail);
 		if (!string.IsNullOrEmpty(userEmail) && !match.Success) {
 			IsEmailCorrect = false;

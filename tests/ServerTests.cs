@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
@@ -236,7 +237,8 @@ public class ServerTests : EngineTest
 	}
 
 	// Job 9: elsewhere there is no login; on Android the device's DidLogin gives the token, whose
-	// Facebook id is fetched, saved and sent; my score is shared; friends come sorted by score.
+	// Facebook id is fetched, saved and sent; my score is shared; friends come sorted by score, highest
+	// first, and the next page gets its pictures too.
 	[Fact]
 	public void Facebook()
 	{
@@ -270,11 +272,19 @@ public class ServerTests : EngineTest
 		Assert.Equal("Your Score Shared On Your Facebook !", Message);
 
 		TestSupport.Click(friends);
-		StepUntil(() => TextOf(scores.queueList, "Item0/NameText") == "Bob" && !menu.loadingLabel.gameObject.activeSelf);
-		Assert.Equal(new[] { "100", "(Bob)" }, new[] { TextOf(scores.queueList, "Item0/ScoreText"), TextOf(scores.queueList, "Item0/NicknameText") });
-		Assert.Equal(new[] { "Ada", "300" }, new[] { TextOf(scores.queueList, "Item1/NameText"), TextOf(scores.queueList, "Item1/ScoreText") });
+		StepUntil(() => TextOf(scores.queueList, "Item0/NameText") == "Ada" && !menu.loadingLabel.gameObject.activeSelf);
+		Assert.Equal(new[] { "300", "(Ada)" }, new[] { TextOf(scores.queueList, "Item0/ScoreText"), TextOf(scores.queueList, "Item0/NicknameText") });
+		Assert.Equal(new[] { "Bob", "100" }, new[] { TextOf(scores.queueList, "Item1/NameText"), TextOf(scores.queueList, "Item1/ScoreText") });
 		Assert.False(scores.queueList.Find("Item2").gameObject.activeSelf);
 		Assert.True(scores.myQueue.Find("Picture").gameObject.activeSelf);
+
+		for (int i = 1; i <= 9; i++)
+			Player("F" + i, i, 0, "30000" + i);
+		TestSupport.Click(friends);
+		StepUntil(() => scores.scoreRightBtn.gameObject.activeSelf && !menu.loadingLabel.gameObject.activeSelf);
+		TestSupport.Click(scores.scoreRightBtn.gameObject);
+		StepUntil(() => TextOf(scores.queueList, "Item0/NameText") == "F1" && !menu.loadingLabel.gameObject.activeSelf);
+		Assert.Equal("(F1)", TextOf(scores.queueList, "Item0/NicknameText"));
 	}
 
 	// A request that fails, times out or gets the server's error marks itself failed; one that shows
@@ -305,6 +315,19 @@ public class ServerTests : EngineTest
 		Assert.Equal("Request Failed", Message);
 		Assert.False(menu.loadingLabel.gameObject.activeSelf);
 		Assert.Contains("HTTP ERROR : Request Time Out", EngineHost.Log);
+
+		// A reply that is not JSON fails the request and leaves the next one free to go.
+		var page = new HttpListener();
+		page.Prefixes.Add($"http://127.0.0.1:{FreePort()}/");
+		page.Start();
+		page.BeginGetContext(r => { HttpListenerResponse reply = page.EndGetContext(r).Response; reply.OutputStream.Write(Encoding.UTF8.GetBytes("<html>Service Unavailable</html>")); reply.Close(); }, null);
+		http.scoreServerUrl = page.Prefixes.Single();
+		menu.messageBox.GetComponent<GUITextController>().SetText("");
+		http.GetQueueList(1);
+		StepUntil(() => http.isRequestCompleted);
+		page.Stop();
+		Assert.Equal("Request Failed", Message);
+		Assert.False(http.isLastRequestSucces);
 
 		http.scoreServerUrl = url;
 		GameUserModel.userKey = new UserKeyModel { Id = Player("Me", 0, 0).GetProperty("Id").GetInt32(), GameKey = "wrong" };

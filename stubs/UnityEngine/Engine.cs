@@ -67,11 +67,12 @@ namespace UnityEngine
 		}
 		static void StopAll(MonoBehaviour mb) { foreach (Coroutine c in coroutines) if (c.owner == mb) c.done = true; }
 
+		/// As in the engine, a component is given its object only after its constructor has run.
 		internal static Component Construct(Type type, GameObject owner)
 		{
-			Component.pendingOwner = owner;
-			try { return (Component)Activator.CreateInstance(type, true); }
-			finally { Component.pendingOwner = null; }
+			var c = (Component)Activator.CreateInstance(type, true);
+			c.owner = owner;
+			return c;
 		}
 
 		// ---- coroutines ----

@@ -18,8 +18,7 @@ namespace UnityEngine
 		internal GameObject(string name, bool prefab)
 		{
 			this.name = name; this.prefab = prefab;
-			Component.pendingOwner = this;
-			transform = new Transform();
+			transform = new Transform { owner = this };
 			components.Add(transform);
 			Engine.objects.Add(this);
 		}

@@ -38,9 +38,7 @@ namespace UnityEngine
 
 	public class Component : Object
 	{
-		[ThreadStatic] internal static GameObject pendingOwner;
 		internal GameObject owner;
-		protected Component() { owner = pendingOwner; pendingOwner = null; }
 
 		public GameObject gameObject => owner;
 		public Transform transform => owner.transform;
