@@ -35,6 +35,7 @@ public class TutorialControls : MonoBehaviour {
 	private Transform mainPlayer;
 	private Vector3 mainPlayerStartPos;
 	private MainPlayerControls mainPlayerControls;
+	private int playerSpecialPoints;
 	private BonusManager.BONUS currentBonus;
 	public GameMenuBtnControls gameMenuBtnControls;
 	/// <summary>
@@ -52,6 +53,7 @@ public class TutorialControls : MonoBehaviour {
 		mainPlayerControls.isReadyDamageMyself = false;
 		mainPlayerControls.isFire = false;
 		mainPlayerStartPos = mainPlayer.position;
+		playerSpecialPoints = GameUserModel.specialPoints;
 		gameMenuBtnControls.BonusClickEvent+=OnBonusesBtnClicked;
 		if(GameUserModel.playerInputType==InputControl.PlayerControlTypes.Mouse){
 			skipBtnTextController.SetText("Skip Tutorial \nPress \"End\" Key");
@@ -277,7 +279,7 @@ public class TutorialControls : MonoBehaviour {
 
 	/// <summary>
 	/// Also called from OnDestroy, so leaving the tutorial any way resets the same values. Both
-	/// difficulty branches set the same special points.
+	/// difficulty branches give back the player's own special points, kept in Awake.
 	/// </summary>
 	void ClearAllTutorialBonuses(){
 		GameUserModel.rocketCount = 0;
@@ -291,10 +293,10 @@ public class TutorialControls : MonoBehaviour {
 		BonusManager.currentOnSateliteCount = 0;
 		switch (GameUserModel.gameDifficulty){
 			case GameManager.GameDifficulty.Easy:  
-				GameUserModel.specialPoints = 9999999;
+				GameUserModel.specialPoints = playerSpecialPoints;
 			break;
 			default:
-				GameUserModel.specialPoints = 9999999;
+				GameUserModel.specialPoints = playerSpecialPoints;
 			break;
 		}
 		DatabaseManager.SaveSpecialPoints();

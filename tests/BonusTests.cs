@@ -122,10 +122,12 @@ public class BonusTests : EngineTest
 
 	// Job 16: on the first game the tutorial runs instead of the waves; its bonus, let past, is sent
 	// again, and collecting it moves the tutorial on; End, like Skip, goes to the market and saves
-	// that the first game was shown.
+	// that the first game was shown, keeping the player's own special points.
 	[Fact]
 	public void Tutorial()
 	{
+		GameUserModel.specialPoints = 30;
+		DatabaseManager.SaveSpecialPoints();
 		Play(InputControl.PlayerControlTypes.Mouse, 0, true);
 		TutorialControls tutorial = GameManager.instance.tutorialControls;
 		Assert.True(tutorial.gameObject.activeInHierarchy);
@@ -144,6 +146,7 @@ public class BonusTests : EngineTest
 		Assert.Equal(MenuControls.Menus.MarketMenu, MenuControls.currentMenu);
 		Assert.False(GameControlModel.isFirstGame);
 		Assert.Equal(1, PlayerPrefs.GetInt("IsFirstGameShowed"));
+		Assert.Equal(30, PlayerPrefs.GetInt("SpecialPoints"));
 
 		EngineHost.Reset();
 		File.Delete(prefsFile);
