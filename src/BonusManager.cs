@@ -603,7 +603,8 @@ public class BonusManager : MonoBehaviour {
 	
 	/// <summary>
 	/// The charge-up effect plays for its animation length plus 0.5 s before the beam fires for 1
-	/// s. If there is no player, isLaserReady stays false and the laser cannot be used again.
+	/// s. If there is no player, isLaserReady stays false and the laser cannot be used again; if the
+	/// player is destroyed during the charge-up, the beam is not fired and the laser is ready again.
 	/// </summary>
 	IEnumerator AttackLaserCoroutine(){
 		isLaserReady=false;
@@ -613,6 +614,10 @@ public class BonusManager : MonoBehaviour {
 			GameObject instGO=(GameObject)Instantiate(laserStartEffect,mainPlayer.position+new Vector3(20,0,0),Quaternion.identity);
 			instGO.transform.parent=mainPlayer;
 			yield return new WaitForSeconds(instGO.GetComponent<SpriteAnimaterController>().GetAnimationLength()+0.5f);
+			if(mainPlayer==null){
+				isLaserReady=true;
+				yield break;
+			}
 			
 			// Started before the beam object and kept going by isLaserReady, so damage ends
 			// together with the beam.

@@ -103,8 +103,8 @@ public class GUIManager : MonoBehaviour
 			currentHealth = maxHealth;
 		}
 
-		healthBar.localScale = new Vector3(currentHealth/maxHealth, pivotHealthBarFilled.localScale.y, pivotHealthBarFilled.localScale.z);		
-		healthBar.GetChild(0).renderer.material.color = Color.Lerp(Color.green, Color.red, 1 - pivotHealthBarFilled.localScale.x);
+		healthBar.localScale = new Vector3(currentHealth/maxHealth, healthBar.localScale.y, healthBar.localScale.z);		
+		healthBar.GetChild(0).renderer.material.color = Color.Lerp(Color.green, Color.red, 1 - healthBar.localScale.x);
 	}
 
 	public void SetBonusCollectorBar(float currentHasActiveTime, float maxBonusActiveTime)

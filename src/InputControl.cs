@@ -255,7 +255,7 @@ public class InputControl : MonoBehaviour
 
     /// <summary>
     /// The collector stays active while the finger that started it on "BonusPullerCollider" is
-    /// down; only that finger's Ended phase stops it, not Canceled.
+    /// down; that finger's Ended or Canceled phase stops it.
     /// </summary>
     void CheckBonusCollectorActive()
     {
@@ -283,7 +283,7 @@ public class InputControl : MonoBehaviour
                         }
                     }
                 }
-                else if (temp.phase == TouchPhase.Ended && temp.fingerId == bonusCollectorFingerId)
+                else if ((temp.phase == TouchPhase.Ended || temp.phase == TouchPhase.Canceled) && temp.fingerId == bonusCollectorFingerId)
                 {
                     bonusCollectorFingerId = -1;
                     BonusManager.instance.DeactiveBonusCollector();

@@ -21,6 +21,7 @@ public class MainPlayerSateliteControls : UnitAttackable {
 	void Start(){
 		startHealth=health;
 		attackable.SetTimeInterval();
+		changeAngleTime=Time.timeSinceLevelLoad;
 		
 		followedObj=MainPlayerControls.instance.transform;
 	}
@@ -34,7 +35,7 @@ public class MainPlayerSateliteControls : UnitAttackable {
 			
 			// Turns the orbit 1 degree for each 0.01 s step of level time, about 100 degrees per
 			// second whatever the frame rate, as several steps can be behind.
-			if(changeAngleTime<Time.timeSinceLevelLoad){
+			while(changeAngleTime<Time.timeSinceLevelLoad){
 				angleOfFollowedObj++;
 				angleOfFollowedObj%=360;
 				changeAngleTime+=0.01f;

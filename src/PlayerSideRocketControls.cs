@@ -51,7 +51,8 @@ public class PlayerSideRocketControls : Bullet
         while (!isMoving)
         {
             yield return new WaitForSeconds(attackInterval);
-            BulletManager.instance.PlayerFire(transform.position, BulletManager.PlayerBulletType.Normal);
+            if (!isMoving)
+                BulletManager.instance.PlayerFire(transform.position, BulletManager.PlayerBulletType.Normal);
         }
     }
 
