@@ -37,6 +37,7 @@ public class Boss1Control : Enemy
 					if(Time.timeSinceLevelLoad >= processUntilTime)
 					{
 						currentStatus = Boss.STATUS.Stop;
+						processUntilTime = Time.timeSinceLevelLoad + Random.Range(4.0f,5.0f);
 						moveRotationAnimaterControl.ChangeCurrentMoveRotation(MoveRotationAnimaterControl.ROTATION_STATUS.Normal);
 					}
 					else
@@ -61,8 +62,8 @@ public class Boss1Control : Enemy
 				if(Time.timeSinceLevelLoad >= processUntilTime)
 				{
 					currentStatus = Boss.STATUS.Move;
-					// Adding to processUntilTime rather than to now means the stop time counts
-					// against the next move window.
+					// processUntilTime is the end of the stop here, so the next move window
+					// starts from it.
 					processUntilTime+= Random.Range(4.0f,5.0f);
 					SetRandomMovePos();
 					

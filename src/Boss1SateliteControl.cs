@@ -19,12 +19,11 @@ public class Boss1SateliteControl : Enemy
 			moveTargetPoint = (Vector3)Mathematics.DegreeToVector2(angleOfFollowedObj,distanceOfFollowedObj, followedObj.position);
 			moveTargetPoint.z = 20;
 			
-			if(changeAngleTime < Time.timeSinceLevelLoad)
+			// One step for each 0.01 s of level time since the last frame, however long the frame.
+			while(changeAngleTime < Time.timeSinceLevelLoad)
 			{
 				angleOfFollowedObj++;
 				angleOfFollowedObj %= 360;
-				// changeAngleTime starts at 0, so it catches up one step per frame until it
-				// reaches level time.
 				changeAngleTime+=0.01f;
 			}
 			
@@ -38,7 +37,7 @@ public class Boss1SateliteControl : Enemy
 
 	public override bool DamageMySelf (float damage, bool callExplode = true)
 	{
-		bool isDead = base.DamageMySelf(damage);
+		bool isDead = base.DamageMySelf(damage, callExplode);
 		if(isDead)
 		{
 			// Assumes the followed object has a Boss1Control, since it reports its loss to that to
@@ -55,5 +54,6 @@ public class Boss1SateliteControl : Enemy
 	public void SetFollowedObject(Transform _followedObj)
 	{
 		followedObj = _followedObj;
+		changeAngleTime = Time.timeSinceLevelLoad;
 	}
 }

@@ -198,7 +198,7 @@ public class LevelManager : MonoBehaviour {
 			
 			// A wave flagged stopCreating leaves createTime unchanged; ContinueStopCreating adds
 			// the next delay when spawning resumes.
-			if(!levels[(levelNum-1)].waves[activeWaveIndex -1 ].stopCreating)
+			if(!levels[(levelNum-1)].waves[activeWaveIndex].stopCreating)
 			{
 				createTime=Time.time+levels[(levelNum-1)].waves[activeWaveIndex].createTime;
 			}

@@ -128,15 +128,15 @@ public class MoveWayPointSystemControl : Enemy
         {
             SetStartNewMoveOptions();
             // angleSensivity is added to every rotation set by SetRotation, so it is also applied
-            // here to keep the spawn angle consistent.
-            transform.eulerAngles = new Vector3(transform.eulerAngles.x, transform.eulerAngles.y, transform.eulerAngles.z + angleSensivity);
+            // here to keep the spawn angle consistent where the first segment set no rotation.
+            if (moveControls[moveCounter].moveStyle == MOVE_STYLE.Curve || !moveControls[moveCounter].isModifiableRotation)
+                transform.eulerAngles = new Vector3(transform.eulerAngles.x, transform.eulerAngles.y, transform.eulerAngles.z + angleSensivity);
         }
     }
 
     public override bool DamageMySelf(float damage, bool callExplode = true)
     {
-        // callExplode is not passed on, so the base always explodes on death.
-        bool isDestroyed = base.DamageMySelf(damage);
+        bool isDestroyed = base.DamageMySelf(damage, callExplode);
 
         if (groupID != -1 && isDestroyed)
             BonusManager.instance.DecreaseGroupCount(transform.position, groupID);
@@ -251,7 +251,7 @@ public class MoveWayPointSystemControl : Enemy
 
         // In repeats, segments marked non-repeatable are skipped at once; if every segment is
         // non-repeatable this recurses until the repeats run out.
-        if (moveRepeatCount > 0 && ! moveControls[moveCounter].isMoveRepeatable)
+        if (moveRepeatCounter > 0 && ! moveControls[moveCounter].isMoveRepeatable)
             IncreaseMoveCounter();
     }
 

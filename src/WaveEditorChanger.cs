@@ -65,11 +65,11 @@ public class WaveEditorChanger : MonoBehaviour {
 	
 	/// <summary>
 	/// Fills waveList with at least 60 copied waves drawn from levels 6 to 9 and stores them as the
-	/// waves of levelNumber. Waves accumulate in waveList, so calling this twice keeps the earlier
-	/// copies.
+	/// waves of levelNumber.
 	/// </summary>
 	private void GenerateRandomWaves(int levelNumber)
 	{
+		waveList.Clear();
 		// Random.Range with ints excludes the upper bound, so this picks indices 5 to 8;
 		// waveManager.levels must hold at least 9 levels.
 		int levelNum = Random.Range(5, 9);
@@ -79,8 +79,8 @@ public class WaveEditorChanger : MonoBehaviour {
 		
 		for(int i = 0; i < 60;i++)
 		{
-			// Meteor and boss waves are redrawn until a normal enemy wave comes up; this loops
-			// forever if levels 6 to 9 hold nothing else.
+			// Meteor and boss waves, and after two moveStyle 2 waves that style too, are redrawn until
+			// a normal enemy wave comes up; this loops forever if levels 6 to 9 hold nothing else.
 			while(waveManager.levels[levelNum].waves[waveNum].enemyType == EnemyGenerator.EnemyType.Meteor || 
 				waveManager.levels[levelNum].waves[waveNum].enemyType == EnemyGenerator.EnemyType.Boss1 || 
 				waveManager.levels[levelNum].waves[waveNum].enemyType == EnemyGenerator.EnemyType.Boss2 ||
@@ -88,7 +88,8 @@ public class WaveEditorChanger : MonoBehaviour {
 				waveManager.levels[levelNum].waves[waveNum].enemyType == EnemyGenerator.EnemyType.Boss4 ||
 				waveManager.levels[levelNum].waves[waveNum].enemyType == EnemyGenerator.EnemyType.Boss5 ||
 				waveManager.levels[levelNum].waves[waveNum].enemyType == EnemyGenerator.EnemyType.Boss6 || 
-				waveManager.levels[levelNum].waves[waveNum].enemyType == EnemyGenerator.EnemyType.Boss7)
+				waveManager.levels[levelNum].waves[waveNum].enemyType == EnemyGenerator.EnemyType.Boss7 ||
+				(moveStyle > 1 && waveManager.levels[levelNum].waves[waveNum].moveStyle == 2))
 			{
 				levelNum = Random.Range(5, 9);
 				waveNum = Random.Range(0, waveManager.levels[levelNum].waves.Length);
@@ -131,6 +132,7 @@ public class WaveEditorChanger : MonoBehaviour {
 	public void CopyWaveFromOtherWaveManager()
 	{
 		int levelNumber = 2;
+		waveList.Clear();
 		waveManager.levels[levelNumber ].waves =new LevelManager.Wave[levelManager.levels[levelNumber].waves.Length];
 		
 		for(int i =0 ; i < levelManager.levels[levelNumber].waves.Length;i++)

@@ -80,6 +80,37 @@ public class BattleTests : EngineTest
 		Assert.Equal(2, GameUserModel.maxOpenLevelNum);
 	}
 
+	// Job 13, the wandering boss: once its move window is over it stops at the point it reaches,
+	// and its satellite circles it one degree each 0.01 s.
+	[Fact]
+	public void WanderingBoss()
+	{
+		GameScene.Build(1);
+		LevelManager.instance.enabled = false;
+		GameObject prefab = EngineHost.CreatePrefab("Boss1Game");
+		prefab.AddComponent<MeshRenderer>();
+		prefab.AddComponent<MoveRotationAnimaterControl>();
+		Boss1Control boss = prefab.AddComponent<Boss1Control>();
+		boss.speed = 50;
+		boss.maxBoss1SateliteCount = 1;
+		EnemyGenerator.instance.enemies[11] = prefab;
+		prefab = EngineHost.CreatePrefab("Boss1Satelite");
+		prefab.AddComponent<MeshRenderer>();
+		prefab.AddComponent<Boss1SateliteControl>().distanceOfFollowedObj = 50;
+		EnemyGenerator.instance.enemies[13] = prefab;
+
+		Transform wanderer = EnemyGenerator.instance.CreateEnemy(new Vector3(200, 0, 20), EnemyGenerator.EnemyType.Boss1Game).transform;
+		Vector3 last = Vector3.zero;
+		TestSupport.StepUntil(() => { bool still = last == wanderer.position; last = wanderer.position; return still; }, 500);
+		EngineHost.Step(50);
+		Assert.Equal(last, wanderer.position);
+
+		Boss1SateliteControl satelite = wanderer.GetComponent<Boss1Control>().currentOnsatelites.Single();
+		double angle = satelite.angleOfFollowedObj;
+		EngineHost.Step(10);
+		Assert.Equal((angle + 20) % 360, satelite.angleOfFollowedObj, 0);
+	}
+
 	// Job 14: a won level saves score, special points, rank and the next open level; the tally
 	// shows the kills and totals; Next Level goes on to level 2; level 10 ends on the final screen.
 	[Fact]

@@ -16,6 +16,7 @@ public class PlayLevelTests : EngineTest
 		Transform enemies = EnemyGenerator.instance.transform;
 		Transform bonuses = BonusManager.instance.transform;
 		MainPlayerControls ship = MainPlayerControls.instance;
+		EnemyGenerator.instance.enemies[0].GetComponent<MoveWayPointSystemControl>().angleSensivity = 10;
 
 		TestSupport.StepUntil(() => enemies.childCount > 0);
 		MoveWayPointSystemControl first = enemies.GetChild(0).GetComponent<MoveWayPointSystemControl>();
@@ -25,6 +26,8 @@ public class PlayLevelTests : EngineTest
 		EngineHost.Step(10);
 		Assert.Equal(x - 80 * 0.2f, first.transform.position.x, 1);
 		Assert.Equal(0, first.transform.position.y, 1);
+		// Heading left (180 degrees) plus the angle offset, added once.
+		Assert.Equal(190, first.transform.eulerAngles.z, 1);
 
 		GameManager.EnemyStatistic statistic = GameManager.instance.enemyStatistics[0];
 		TestSupport.StepUntil(() => statistic.DestroyedCount == 1);
@@ -53,5 +56,47 @@ public class PlayLevelTests : EngineTest
 		Assert.Equal(GameManager.instance.currentScore, DatabaseManager.GetScore());
 		Assert.Equal(1, GameUserModel.maxOpenLevelNum);
 		Assert.DoesNotContain(EngineHost.Log, line => line.Contains("Exception"));
+	}
+
+	// Job 11, paths: a segment marked not repeatable is still flown on the first pass.
+	[Fact]
+	public void FirstPassFliesEverySegment()
+	{
+		GameScene.Build(1);
+		MainPlayerControls.instance.isFire = false;
+		MoveWayPointSystemControl.MoveControls[] path = LevelManager.instance.moveManager.moveControlStyleses[1].moveControls;
+		MoveWayPointSystemControl.MoveControls up = path[0].Clone();
+		up.direction = new Vector3(0, 1, 0);
+		up.wayDistance = 15;
+		up.isMoveRepeatable = false;
+		path[0].wayDistance = 16;
+		LevelManager.instance.moveManager.moveControlStyleses[1].moveControls = new[] { path[0], up, path[0].Clone() };
+
+		TestSupport.StepUntil(() => EnemyGenerator.instance.transform.childCount > 0);
+		Transform first = EnemyGenerator.instance.transform.GetChild(0);
+		EngineHost.Step(40);
+		Assert.True(first.position.y > 15);
+	}
+
+	// Job 11, a paused wave: a wave flagged stopCreating waits for ContinueStopCreating (a wandering
+	// boss's death) and then no longer than its own delay; the wave after it waits its delay again.
+	[Fact]
+	public void PausedWave()
+	{
+		GameScene.Build(1);
+		LevelManager levels = LevelManager.instance;
+		levels.levels[0].waves[1].stopCreating = true;
+		Func<EnemyGenerator.EnemyType, bool> created = type => GameManager.instance.enemyStatistics.Any(s => s.enemyType == type);
+
+		TestSupport.StepUntil(() => levels.activeWaveIndex == 1);
+		EngineHost.Step(50);
+		Assert.False(created(EnemyGenerator.EnemyType.SpaceShip2));
+		levels.ContinueStopCreating();
+		TestSupport.StepUntil(() => created(EnemyGenerator.EnemyType.SpaceShip2), 100);
+
+		TestSupport.StepUntil(() => levels.activeWaveIndex == 2);
+		float done = Time.time;
+		TestSupport.StepUntil(() => created(EnemyGenerator.EnemyType.Boss1));
+		Assert.True(Time.time - done > 2.9f);
 	}
 }
