@@ -87,8 +87,10 @@ public class Boss1Control : Enemy
 
 	public override bool DamageMySelf (float damage, bool callExplode = true)
 	{
+		// Later hits on a dead boss still report death; its end is reported only once.
+		bool wasDead = this.isDead;
 		bool isDead = base.DamageMySelf(damage, callExplode);
-		if(isDead)
+		if(isDead && !wasDead)
 		{
 			if(isBoss)
 			{

@@ -37,8 +37,10 @@ public class Boss1SateliteControl : Enemy
 
 	public override bool DamageMySelf (float damage, bool callExplode = true)
 	{
+		// Later hits on a dead satellite still report death; its loss is reported only once.
+		bool wasDead = this.isDead;
 		bool isDead = base.DamageMySelf(damage, callExplode);
-		if(isDead)
+		if(isDead && !wasDead)
 		{
 			// Assumes the followed object has a Boss1Control, since it reports its loss to that to
 			// re-space the rest.

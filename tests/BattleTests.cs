@@ -81,7 +81,7 @@ public class BattleTests : EngineTest
 	}
 
 	// Job 13, the wandering boss: once its move window is over it stops at the point it reaches,
-	// and its satellite circles it one degree each 0.01 s.
+	// its satellite circles it one degree each 0.01 s, and the satellite's loss counts once.
 	[Fact]
 	public void WanderingBoss()
 	{
@@ -109,6 +109,11 @@ public class BattleTests : EngineTest
 		double angle = satelite.angleOfFollowedObj;
 		EngineHost.Step(10);
 		Assert.Equal((angle + 20) % 360, satelite.angleOfFollowedObj, 0);
+
+		// Two shots in the frame it dies count its loss once.
+		satelite.DamageMySelf(satelite.health);
+		satelite.DamageMySelf(1);
+		Assert.Equal(0, wanderer.GetComponent<Boss1Control>().currentOnSateliteCount);
 	}
 
 	// Job 14: a won level saves score, special points, rank and the next open level; the tally
