@@ -69,7 +69,7 @@ public class BossControl : Boss
 			return true;
 		}
 		
-		bool isDeadNow = base.DamageMySelf(damage);
+		bool isDeadNow = base.DamageMySelf(damage, callExplode);
 		
 		if(isDeadNow)
 		{
