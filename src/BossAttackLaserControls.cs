@@ -32,8 +32,8 @@ public class BossAttackLaserControls : Weapon
 	public override void Explode(bool showExplosion)
 	{
 		base.Explode(showExplosion);
-		// The laser effect transform is destroyed alongside the weapon's parent.
-		Destroy(laserAttackEffect);
+		// The laser effect object is destroyed alongside the weapon's parent.
+		Destroy(laserAttackEffect.gameObject);
 	}
 	
 	IEnumerator AttackCoroutine()

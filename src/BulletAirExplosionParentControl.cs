@@ -24,8 +24,8 @@ public class BulletAirExplosionParentControl : Bullet {
 		transform.position += (direction * speed);
 		
 		// The distance is truncated to int, so the burst fires when the shell is under 2 units
-		// from the target. A step longer than that can skip over the window.
-		if((int)Vector2.Distance(transform.position,targetMovePos) <= 1){
+		// from the target, or once a longer step has carried it past the target.
+		if((int)Vector2.Distance(transform.position,targetMovePos) <= 1 || Vector3.Dot(targetMovePos - transform.position, direction) < 0){
 			SplitAirExplosion();
 			Destroy(this.gameObject);
 		}
@@ -39,8 +39,8 @@ public class BulletAirExplosionParentControl : Bullet {
 		for(int i = 0; i < bulletCountAirExplosion ; ++i){
 			bullet = BulletManager.instance.AIFire(transform.position, BulletManager.EnemyBulletType.AirExplosionSplit);
 			// Shots fan out around 90° in alternating sides: i=0,1,2 give offsets 0, -1, +1 steps
-			// of openingDegree/(count-1). A count of 1 divides by zero.
-			airExplosinbulletDirection = Mathematics.DegreeToVector2(90.0f + (openingDegree/(bulletCountAirExplosion-1))*multiplier*((i+1)/2),50.0f,new Vector2(0.0f,0.0f));
+			// of openingDegree/(count-1). A count of 1 fires its one shot straight up.
+			airExplosinbulletDirection = Mathematics.DegreeToVector2(90.0f + (openingDegree/Mathf.Max(bulletCountAirExplosion-1,1))*multiplier*((i+1)/2),50.0f,new Vector2(0.0f,0.0f));
 			
 			bullet.rigidbody.velocity = new Vector3(airExplosinbulletDirection.x,airExplosinbulletDirection.y,0.0f);
 			

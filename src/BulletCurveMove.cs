@@ -29,9 +29,8 @@ public class BulletCurveMove : Bullet {
 	public void NormalizedMove(){
 		bezierCurveParam.bezierTime += Time.deltaTime/4;
 		bezierCurveParam.bezierPos = Mathematics.BezierCurveMultiPoint(bezierCurveParam.bezierTime,bezierCurveParam.startPoint,bezierCurveParam.controlPoints,bezierCurveParam.endPoint);
-		// Moves a fixed speed per frame along the direction from the curve point to the transform,
-		// i.e. away from the curve point, instead of snapping onto it.
-		normalizedPos = (transform.position - new Vector3(bezierCurveParam.bezierPos.x,bezierCurveParam.bezierPos.y,transform.position.z)).normalized * speed;
+		// Moves a fixed speed per frame toward the curve point instead of snapping onto it.
+		normalizedPos = (new Vector3(bezierCurveParam.bezierPos.x,bezierCurveParam.bezierPos.y,transform.position.z) - transform.position).normalized * speed;
 		transform.position +=new Vector3(normalizedPos.x,normalizedPos.y,0);
 	}
 }

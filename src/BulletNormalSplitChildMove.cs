@@ -6,9 +6,9 @@ public class BulletNormalSplitChildMove : Bullet {
 	
 	public override void Move(){
 		
-		// The shot leaves the curve once it is within 1 unit of the end point and then keeps going
-		// along direction for good.
-		if((Vector2.Distance(transform.position, bezierCurveParam.endPoint) < 1) && !isDirectMove){
+		// The shot leaves the curve once it is within 1 unit of the end point, or the curve's time
+		// has run out, and then keeps going along direction for good.
+		if((Vector2.Distance(transform.position, bezierCurveParam.endPoint) < 1 || bezierCurveParam.bezierTime >= 1) && !isDirectMove){
 			isDirectMove = true;
 		}
 		

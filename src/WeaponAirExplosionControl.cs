@@ -51,8 +51,8 @@ public class WeaponAirExplosionControl : Weapon {
 		
 		smoother = 0.0f;
 		// Turns back from endRotation to the rotation captured in Start, not to where the turn
-		// began.
-		while((int)((transform.parent.eulerAngles.z - 360.0f) % 360.0f) - (int)startRotation != 0){
+		// began. It ends when Lerp reaches that rotation; the wrapped angle read back is never positive.
+		while(smoother < 1.0f){
 			smoother += Time.deltaTime*speed;
 			transform.parent.eulerAngles = new Vector3(0.0f,0.0f,Mathf.Lerp((float)endRotation,startRotation,smoother));
 			yield return 0;

@@ -38,7 +38,8 @@ public class WeaponCannonControl : Weapon {
 		bullet.GetComponent<BulletCannonControl>().bezierCurveParam.startPoint = this.transform.position;
 		yield return new WaitForSeconds(1f);
 		smoother = 0;
-		while((int)((transform.parent.eulerAngles.z - 360)%360) != ((int) startRotation)){
+		// Ends when Lerp reaches the start angle; the wrapped angle read back is never positive.
+		while(smoother < 1){
 			smoother += Time.deltaTime*speed;
 			transform.parent.eulerAngles = new Vector3(0,0,Mathf.Lerp((float)endRotation, startRotation, smoother));
 			yield return 0;

@@ -10,7 +10,9 @@ public class WeaponElectricSlowDownControl : Weapon {
 	}
 	public override void Attack(){
 		if(attackable.attackTime < Time.time){
-			StartCoroutine(StartAttack());
+			// Run on the player, so the slow still ends if this weapon is destroyed meanwhile.
+			if(MainPlayerControls.instance != null)
+				MainPlayerControls.instance.StartCoroutine(StartAttack());
 			attackable.SetTimeInterval();
 		}
 	}

@@ -24,8 +24,8 @@ public class WeaponMultiShootControl : Weapon {
 		AudioControls.instance.PlayOneShootAudio("WeaponMultiShoot", 1f);
 		float smoother = 0;
 		// The jaws open mirrored, lower to +openAngle and upper to -openAngle. The loop ends when
-		// the lower jaw reaches openAngle.
-		while(lowerMouth.eulerAngles.z < openAngle){
+		// Lerp reaches openAngle; the angle read back can come out just below it.
+		while(smoother < 1){
 			smoother += Time.deltaTime*speed;
 			lowerMouth.eulerAngles = new Vector3(lowerMouth.eulerAngles.x ,lowerMouth.eulerAngles.y,Mathf.Lerp(0,openAngle,smoother));
 			upperMouth.eulerAngles = new Vector3(upperMouth.eulerAngles.x ,upperMouth.eulerAngles.y,Mathf.Lerp(0,openAngle * -1,smoother));
@@ -52,7 +52,7 @@ public class WeaponMultiShootControl : Weapon {
 			// bullets and totalOpenAngle 40, the step is 10, giving 180, 170, 190, 200, 160.
 			if(i % 2 == 0)
 				upDown = upDown * -1 ;
-			bulletDirection = Mathematics.DegreeToVector2(((i + 1)/2) * totalOpenAngle / (bulletAmount - 1) * upDown + 180,1 ,new Vector2(0,0));
+			bulletDirection = Mathematics.DegreeToVector2(((i + 1)/2) * totalOpenAngle / Mathf.Max(bulletAmount - 1, 1) * upDown + 180,1 ,new Vector2(0,0));
 			// Bullets spawn 25 units out along their direction.
 			bullet = BulletManager.instance.AIFire(transform.position + new Vector3((bulletDirection * 25).x,(bulletDirection*25).y,0), attackable.bulletType);
 			(bullet.transform.GetComponent (typeof(General)) as General).direction = new Vector3(bulletDirection.x, bulletDirection.y, 0);

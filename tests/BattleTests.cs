@@ -116,6 +116,95 @@ public class BattleTests : EngineTest
 		Assert.Equal(0, wanderer.GetComponent<Boss1Control>().currentOnSateliteCount);
 	}
 
+	/// <summary>
+	/// A boss weapon at (150, 0) on a holder turned to angle, with a fixed attack interval.
+	/// </summary>
+	static T BossWeapon<T>(float angle, BulletManager.EnemyBulletType bulletType, float interval) where T : Weapon
+	{
+		Transform holder = Child("WeaponHolder", null, 150, 0);
+		holder.eulerAngles = new Vector3(0, 0, angle);
+		T weapon = Child("Weapon", holder, 150, 0).gameObject.AddComponent<T>();
+		weapon.attackable = new Attackable { bulletType = bulletType, attackInterval = new Vector2(interval, interval) };
+		weapon.speed = 2;
+		return weapon;
+	}
+
+	/// <summary>
+	/// Puts a shot prefab of the given name with the component T in the enemy shots' slot.
+	/// </summary>
+	static T ShotPrefab<T>(int slot, string name) where T : Bullet
+	{
+		GameObject shot = EngineHost.CreatePrefab(name);
+		shot.AddComponent<Rigidbody>();
+		BulletManager.instance.enemyBullets[slot] = shot;
+		return shot.AddComponent<T>();
+	}
+
+	static int Shots(string name) => BulletManager.instance.transform.Cast<Transform>().Count(t => t.name == name + "(Clone)");
+
+	// Job 13: weapons that turn their holder to aim (here from 90 degrees) turn it back and aim again
+	// at the next attack; the multi-shoot jaws open fully and fire.
+	[Fact]
+	public void BossWeaponsAttackAgain()
+	{
+		GameScene.Build(1);
+		ShotPrefab<BulletCannonControl>(7, "CannonShell");
+		ShotPrefab<BulletAirExplosionParentControl>(11, "AirShell");
+		ShotPrefab<Bullet>(6, "MultiShot");
+		BossWeapon<WeaponCannonControl>(90, BulletManager.EnemyBulletType.Cannon, 4);
+		BossWeapon<WeaponAirExplosionControl>(90, BulletManager.EnemyBulletType.AirExplosionParent, 4);
+		WeaponMultiShootControl multi = BossWeapon<WeaponMultiShootControl>(0, BulletManager.EnemyBulletType.NormalLong, 4);
+		multi.openAngle = 30;
+		multi.bulletAmount = 3;
+		multi.upperMouth = Child("UpperMouth", multi.transform, 150, 0);
+		multi.lowerMouth = Child("LowerMouth", multi.transform, 150, 0);
+
+		TestSupport.StepUntil(() => Shots("CannonShell") == 2 && Shots("AirShell") == 2 && Shots("MultiShot") > 0, 600);
+	}
+
+	// Job 13: the slow-down weapon's slow ends after its time even when the weapon is destroyed first.
+	[Fact]
+	public void SlowDownEndsAfterWeaponDestroyed()
+	{
+		GameScene.Build(1);
+		WeaponElectricSlowDownControl electric = BossWeapon<WeaponElectricSlowDownControl>(0, BulletManager.EnemyBulletType.None, 1);
+		electric.mainPlayerSlowSpeed = 10;
+		electric.mainPLayerSlowTime = 1;
+		electric.slowDownElectric = EngineHost.CreatePrefab("Electric");
+		EngineHost.Step();
+		MainPlayerControls ship = MainPlayerControls.instance;
+		float speed = ship.speed;
+
+		TestSupport.StepUntil(() => ship.speed == 10);
+		Assert.Equal(new Vector2(0.4f, 0.4f), ship.attackable.attackInterval);
+		Object.Destroy(electric.transform.parent.gameObject);
+		EngineHost.Step(60);
+		Assert.Equal(speed, ship.speed);
+		Assert.Equal(new Vector2(0.15f, 0.15f), ship.attackable.attackInterval);
+		Assert.Null(ship.transform.FindChild("Electric(Clone)"));
+	}
+
+	// Job 13: an air-burst shell whose step passes its burst point bursts there into its split shots.
+	[Fact]
+	public void AirShellBurstsAfterLongStep()
+	{
+		GameScene.Build(1);
+		BulletAirExplosionParentControl prefab = ShotPrefab<BulletAirExplosionParentControl>(11, "AirShell");
+		prefab.speed = 10;
+		prefab.bulletCountAirExplosion = 3;
+		prefab.openingDegree = 40;
+		ShotPrefab<Bullet>(10, "SplitShot");
+		EngineHost.Step();
+		GameObject shell = BulletManager.instance.AIFire(new Vector3(150, 0, 20), BulletManager.EnemyBulletType.AirExplosionParent);
+		EngineHost.Step();
+		// 10 units a frame from here pass the burst point 5 units before and 5 after it.
+		BulletAirExplosionParentControl control = shell.GetComponent<BulletAirExplosionParentControl>();
+		control.targetMovePos = shell.transform.position + control.direction * 105;
+
+		TestSupport.StepUntil(() => shell == null);
+		Assert.Equal(3, Shots("SplitShot"));
+	}
+
 	// Job 14: a won level saves score, special points, rank and the next open level; the tally
 	// shows the kills and totals; Next Level goes on to level 2; level 10 ends on the final screen.
 	[Fact]
