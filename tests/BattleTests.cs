@@ -108,7 +108,8 @@ public class BattleTests : EngineTest
 		Boss1SateliteControl satelite = wanderer.GetComponent<Boss1Control>().currentOnsatelites.Single();
 		double angle = satelite.angleOfFollowedObj;
 		EngineHost.Step(10);
-		Assert.Equal((angle + 20) % 360, satelite.angleOfFollowedObj, 0);
+		// 0.2 s of level time in 0.01 s steps, give or take the last step's rounding.
+		Assert.InRange((satelite.angleOfFollowedObj - angle + 360) % 360, 19, 21);
 
 		// Two shots in the frame it dies count its loss once.
 		satelite.DamageMySelf(satelite.health);
