@@ -32,10 +32,9 @@ public class FacebookConnection : MonoBehaviour
 	private string GetComparePermissionWP8()
 	{
 		string text = string.Empty;
-		string[] array = permissions;
-		foreach (string arg in array)
+		foreach (string permission in permissions)
 		{
-			text += $"{arg},";
+			text += permission + ",";
 		}
 		return text.TrimEnd(',');
 	}

@@ -13,22 +13,22 @@ public class IOSHelper : MonoBehaviour
 
 	public void Close()
 	{
-		UnityEngine.Object.Destroy(base.gameObject);
+		Destroy(gameObject);
 	}
 
 	public void DidLogin(string accessToken)
 	{
-		if (this.LoginComplete != null)
+		if (LoginComplete != null)
 		{
-			this.LoginComplete(arg1: true, accessToken);
+			LoginComplete(true, accessToken);
 		}
 	}
 
 	public void DidNotLogin()
 	{
-		if (this.LoginComplete != null)
+		if (LoginComplete != null)
 		{
-			this.LoginComplete(arg1: false, null);
+			LoginComplete(false, null);
 		}
 	}
 }

@@ -70,7 +70,7 @@ public class MenuControls : MonoBehaviour
 
 	public void StartGame(bool isForceStartGame = false)
 	{
-		menus.FindChild("BackBtn").gameObject.SetActive(value: false);
+		menus.FindChild("BackBtn").gameObject.SetActive(false);
 		if (!GameControlModel.isFirstGame || isForceStartGame)
 		{
 			SetMenuActivity(Menus.LoadingScreen, currentMenu != Menus.GameTheme);
@@ -150,7 +150,7 @@ public class MenuControls : MonoBehaviour
 		}
 		if (isHideCurrentMenu)
 		{
-			menus.FindChild(currentMenu.ToString()).gameObject.SetActive(value: false);
+			menus.FindChild(currentMenu.ToString()).gameObject.SetActive(false);
 		}
 		currentMenu = nextActiveMenu;
 		if (nextActiveMenuBackParams != Menus.None)
@@ -162,7 +162,7 @@ public class MenuControls : MonoBehaviour
 		case Menus.MainMenu:
 		case Menus.OptionsMenu:
 		case Menus.GameDifficultyMenu:
-			menus.FindChild(currentMenu.ToString()).gameObject.SetActive(value: true);
+			menus.FindChild(currentMenu.ToString()).gameObject.SetActive(true);
 			PlayMenuAnimation(1);
 			yield return new WaitForSeconds(menus.FindChild(currentMenu.ToString()).animation["animMenu"].length);
 			break;
@@ -178,15 +178,15 @@ public class MenuControls : MonoBehaviour
 			{
 				SetMenuBackParams(Menus.ScoreMenu, Menus.LevelMenu);
 			}
-			menus.FindChild(currentMenu.ToString()).gameObject.SetActive(value: true);
+			menus.FindChild(currentMenu.ToString()).gameObject.SetActive(true);
 			break;
 		}
 		case Menus.ExitMenu:
 			menus.FindChild(currentMenu.ToString()).GetComponent<BaseMenu>().backMenu = previousMenu;
-			menus.FindChild(currentMenu.ToString()).gameObject.SetActive(value: true);
+			menus.FindChild(currentMenu.ToString()).gameObject.SetActive(true);
 			break;
 		default:
-			menus.FindChild(currentMenu.ToString()).gameObject.SetActive(value: true);
+			menus.FindChild(currentMenu.ToString()).gameObject.SetActive(true);
 			break;
 		}
 		isMenuActivityReady = true;
@@ -202,7 +202,7 @@ public class MenuControls : MonoBehaviour
 
 	public void ShowGameTheme()
 	{
-		menus.FindChild(currentMenu.ToString()).gameObject.SetActive(value: false);
+		menus.FindChild(currentMenu.ToString()).gameObject.SetActive(false);
 		currentMenu = Menus.GameTheme;
 		Object.Instantiate(Resources.Load("Prefab/GameTheme", typeof(GameObject)) as GameObject);
 	}
