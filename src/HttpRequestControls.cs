@@ -52,7 +52,7 @@ public class HttpRequestControls : MonoBehaviour
 		if (isShowLoadingLabel)
 		{
 			MenuControls.instance.ShowMessageBox((messageBoxText == null) ? "Request Failed" : messageBoxText);
-			MenuControls.instance.SetLoadingLabelStatus(labelEnableStatus: false);
+			MenuControls.instance.SetLoadingLabelStatus(false);
 		}
 		isRequestCompleted = true;
 		isLastRequestSucces = false;
@@ -86,7 +86,7 @@ public class HttpRequestControls : MonoBehaviour
 	{
 		if (isShowLoadingLabel)
 		{
-			MenuControls.instance.SetLoadingLabelStatus(labelEnableStatus: true);
+			MenuControls.instance.SetLoadingLabelStatus(true);
 		}
 		isRequestCompleted = false;
 		lastRequestResult = null;
@@ -101,30 +101,28 @@ public class HttpRequestControls : MonoBehaviour
 			{
 				foreach (KeyValuePair<string, object> item in parametres)
 				{
-					paramResult += item.Key;
-					paramResult = paramResult + "=" + item.Value;
-					paramResult += "&";
+					paramResult += item.Key + "=" + item.Value + "&";
 				}
 				paramResult = paramResult.TrimEnd('&');
 			}
-			httpRequestObj = new WWW(string.IsNullOrEmpty(paramResult) ? (baseUrl + function) : $"{baseUrl}{function}?{paramResult}");
+			httpRequestObj = new WWW(string.IsNullOrEmpty(paramResult) ? (baseUrl + function) : baseUrl + function + "?" + paramResult);
 			break;
 		}
 		case HTTP_REQUEST_TYPE.Post:
 		{
-			WWWForm wWWForm = new WWWForm();
+			WWWForm form = new WWWForm();
 			foreach (KeyValuePair<string, object> parametre in parametres)
 			{
-				wWWForm.AddField(parametre.Key, parametre.Value.ToString());
+				form.AddField(parametre.Key, parametre.Value.ToString());
 			}
-			httpRequestObj = new WWW(baseUrl + function, wWWForm);
+			httpRequestObj = new WWW(baseUrl + function, form);
 			break;
 		}
 		}
 		yield return httpRequestObj;
 		if (httpRequestObj == null)
 		{
-			HttpRequestFailed("Request Time Out", isShowLoadingLabel: true);
+			HttpRequestFailed("Request Time Out", true);
 			yield break;
 		}
 		StopCoroutine("RequestTimeOutCoroutine");
@@ -148,7 +146,7 @@ public class HttpRequestControls : MonoBehaviour
 		}
 		if (lastRequestResult["ResultType"] != null && lastRequestResult["ResultType"].AsInt == 0)
 		{
-			HttpRequestFailed((string)lastRequestResult["Message"], isShowLoadingLabel);
+			HttpRequestFailed(lastRequestResult["Message"], isShowLoadingLabel);
 			yield break;
 		}
 		if (!string.IsNullOrEmpty(returnFunction))
@@ -157,7 +155,7 @@ public class HttpRequestControls : MonoBehaviour
 		}
 		if (isShowLoadingLabel)
 		{
-			MenuControls.instance.SetLoadingLabelStatus(labelEnableStatus: false);
+			MenuControls.instance.SetLoadingLabelStatus(false);
 		}
 		isLastRequestSucces = true;
 		isRequestCompleted = true;
@@ -191,16 +189,16 @@ public class HttpRequestControls : MonoBehaviour
 	{
 		if (IsFacebookOperationsAvaiable())
 		{
-			Dictionary<string, object> dictionary = new Dictionary<string, object>();
-			dictionary["access_token"] = GameUserModel.facebookModel.AccessToken;
-			dictionary["field"] = "id";
-			SendHttpRequest(facebookUrl, "me", dictionary, HTTP_REQUEST_TYPE.Get, "GetFacebookUserIdResult");
+			Dictionary<string, object> parametres = new Dictionary<string, object>();
+			parametres["access_token"] = GameUserModel.facebookModel.AccessToken;
+			parametres["field"] = "id";
+			SendHttpRequest(facebookUrl, "me", parametres, HTTP_REQUEST_TYPE.Get, "GetFacebookUserIdResult");
 		}
 	}
 
 	public void GetFacebookUserIdResult()
 	{
-		GameUserModel.facebookModel.UserID = (string)lastRequestResult["id"];
+		GameUserModel.facebookModel.UserID = lastRequestResult["id"];
 		DatabaseManager.SaveFacebookTokens(GameUserModel.facebookModel);
 	}
 
@@ -240,12 +238,12 @@ public class HttpRequestControls : MonoBehaviour
 	{
 		if (IsFacebookOperationsAvaiable())
 		{
-			Dictionary<string, object> dictionary = new Dictionary<string, object>();
-			dictionary["access_token"] = GameUserModel.facebookModel.AccessToken;
-			dictionary["message"] = (string.IsNullOrEmpty(message) ? "Are you ready to fight  Space Cake Universe ? www.game-home.example" : message);
-			dictionary["link"] = "http://www.game-home.example";
-			dictionary["picture"] = "http://www.game-home.example/images/spacecakeicon.jpg";
-			SendHttpRequest(facebookUrl, "me/feed?", dictionary, HTTP_REQUEST_TYPE.Post, returnFunction, isShowLoadingLabel: true);
+			Dictionary<string, object> parametres = new Dictionary<string, object>();
+			parametres["access_token"] = GameUserModel.facebookModel.AccessToken;
+			parametres["message"] = (string.IsNullOrEmpty(message) ? "Are you ready to fight  Space Cake Universe ? www.game-home.example" : message);
+			parametres["link"] = "http://www.game-home.example";
+			parametres["picture"] = "http://www.game-home.example/images/spacecakeicon.jpg";
+			SendHttpRequest(facebookUrl, "me/feed?", parametres, HTTP_REQUEST_TYPE.Post, returnFunction, true);
 		}
 	}
 
@@ -282,10 +280,10 @@ public class HttpRequestControls : MonoBehaviour
 	{
 		if (IsFacebookOperationsAvaiable())
 		{
-			Dictionary<string, object> dictionary = new Dictionary<string, object>();
-			dictionary["q"] = "select+uid,name,pic_square+from+user+where+uid+in+(select+uid2+from+friend+where+uid1=me())+and+is_app_user=1";
-			dictionary["access_token"] = GameUserModel.facebookModel.AccessToken;
-			SendHttpRequest(facebookUrl, "fql", dictionary, HTTP_REQUEST_TYPE.Get, "GetFacebookFriendPlayerListResult");
+			Dictionary<string, object> parametres = new Dictionary<string, object>();
+			parametres["q"] = "select+uid,name,pic_square+from+user+where+uid+in+(select+uid2+from+friend+where+uid1=me())+and+is_app_user=1";
+			parametres["access_token"] = GameUserModel.facebookModel.AccessToken;
+			SendHttpRequest(facebookUrl, "fql", parametres, HTTP_REQUEST_TYPE.Get, "GetFacebookFriendPlayerListResult");
 		}
 	}
 
@@ -294,13 +292,13 @@ public class HttpRequestControls : MonoBehaviour
 		scoreMenuControls.facebookFriendList.Clear();
 		foreach (JSONNode item in lastRequestResult["data"].AsArray)
 		{
-			string text = (string)item["pic_square"];
-			text = text.Replace("\\", string.Empty);
+			string pictureUrl = item["pic_square"];
+			pictureUrl = pictureUrl.Replace("\\", string.Empty);
 			scoreMenuControls.facebookFriendList.Add(new ScoreMenuControls.FacebookUserInfo
 			{
-				Name = (string)item["name"],
-				FacebookID = (string)item["uid"],
-				PictureURL = text
+				Name = item["name"],
+				FacebookID = item["uid"],
+				PictureURL = pictureUrl
 			});
 		}
 	}
@@ -318,22 +316,22 @@ public class HttpRequestControls : MonoBehaviour
 
 	public void GetScoreFacebookFriends()
 	{
-		string text = string.Empty;
+		string facebookIds = string.Empty;
 		foreach (ScoreMenuControls.FacebookUserInfo facebookFriend in scoreMenuControls.facebookFriendList)
 		{
-			text = text + "facebookIds=" + facebookFriend.FacebookID + "&";
+			facebookIds += "facebookIds=" + facebookFriend.FacebookID + "&";
 		}
-		text = text.TrimEnd('&');
-		SendHttpRequest(scoreServerUrl, "GetScoreFacebookFriends?" + text, null, HTTP_REQUEST_TYPE.Get, "GetScoreFacebookFriendsResult");
+		facebookIds = facebookIds.TrimEnd('&');
+		SendHttpRequest(scoreServerUrl, "GetScoreFacebookFriends?" + facebookIds, null, HTTP_REQUEST_TYPE.Get, "GetScoreFacebookFriendsResult");
 	}
 
 	public void GetScoreFacebookFriendsResult()
 	{
 		for (int i = 0; i < lastRequestResult["FBScoreResults"].AsArray.Count; i++)
 		{
-			JSONNode jSONNode = lastRequestResult["FBScoreResults"].AsArray[i];
-			scoreMenuControls.facebookFriendList[i].Score = jSONNode["Score"].AsInt;
-			scoreMenuControls.facebookFriendList[i].Nickname = (string)jSONNode["Name"];
+			JSONNode friendScore = lastRequestResult["FBScoreResults"].AsArray[i];
+			scoreMenuControls.facebookFriendList[i].Score = friendScore["Score"].AsInt;
+			scoreMenuControls.facebookFriendList[i].Nickname = friendScore["Name"];
 		}
 	}
 
@@ -344,15 +342,15 @@ public class HttpRequestControls : MonoBehaviour
 			UserInfoModel userInfo = DatabaseManager.GetUserInfo();
 			if (!string.IsNullOrEmpty(userInfo.Name) && !string.IsNullOrEmpty(userInfo.Email))
 			{
-				Dictionary<string, object> dictionary = new Dictionary<string, object>();
-				dictionary["name"] = userInfo.Name;
-				dictionary["score"] = DatabaseManager.GetScore();
-				dictionary["endlessScore"] = DatabaseManager.GetEndlessScore();
-				dictionary["email"] = userInfo.Email;
-				dictionary["deviceId"] = SystemInfo.deviceUniqueIdentifier;
-				dictionary["platformId"] = (int)Application.platform;
-				dictionary["controlKey"] = SystemInfo.deviceUniqueIdentifier + "~" + userInfo.Email;
-				SendHttpRequest(scoreServerUrl, "InsertNewUser", dictionary, HTTP_REQUEST_TYPE.Post, "InsertNewUserResult");
+				Dictionary<string, object> parametres = new Dictionary<string, object>();
+				parametres["name"] = userInfo.Name;
+				parametres["score"] = DatabaseManager.GetScore();
+				parametres["endlessScore"] = DatabaseManager.GetEndlessScore();
+				parametres["email"] = userInfo.Email;
+				parametres["deviceId"] = SystemInfo.deviceUniqueIdentifier;
+				parametres["platformId"] = (int)Application.platform;
+				parametres["controlKey"] = SystemInfo.deviceUniqueIdentifier + "~" + userInfo.Email;
+				SendHttpRequest(scoreServerUrl, "InsertNewUser", parametres, HTTP_REQUEST_TYPE.Post, "InsertNewUserResult");
 			}
 		}
 	}
@@ -361,16 +359,16 @@ public class HttpRequestControls : MonoBehaviour
 	{
 		GetComponent<DatabaseManager>().SaveUserSecretKeys(new UserKeyModel
 		{
-			GameKey = (string)lastRequestResult["GameKey"],
+			GameKey = lastRequestResult["GameKey"],
 			Id = lastRequestResult["Id"].AsInt
 		});
 	}
 
 	public void GetQueueList(int pageNumber)
 	{
-		Dictionary<string, object> dictionary = new Dictionary<string, object>();
-		dictionary["pageNumber"] = pageNumber;
-		SendHttpRequest(scoreServerUrl, "GetQueueList", dictionary, HTTP_REQUEST_TYPE.Get, "GetQueueListResult", isShowLoadingLabel: true);
+		Dictionary<string, object> parametres = new Dictionary<string, object>();
+		parametres["pageNumber"] = pageNumber;
+		SendHttpRequest(scoreServerUrl, "GetQueueList", parametres, HTTP_REQUEST_TYPE.Get, "GetQueueListResult", true);
 	}
 
 	public void GetQueueListResult()
@@ -380,7 +378,7 @@ public class HttpRequestControls : MonoBehaviour
 		{
 			list.Add(new ScoreMenuControls.QueueUserInfo
 			{
-				Name = (string)item["Name"],
+				Name = item["Name"],
 				QueueNumber = item["QueueNumber"].AsInt,
 				Score = item["Score"].AsInt
 			});
@@ -392,9 +390,9 @@ public class HttpRequestControls : MonoBehaviour
 	{
 		if (IsServerOperationsAvaiable())
 		{
-			Dictionary<string, object> dictionary = new Dictionary<string, object>();
-			dictionary["id"] = GameUserModel.userKey.Id;
-			SendHttpRequest(scoreServerUrl, "GetMyQueue", dictionary, HTTP_REQUEST_TYPE.Get, "GetMyQueueResult");
+			Dictionary<string, object> parametres = new Dictionary<string, object>();
+			parametres["id"] = GameUserModel.userKey.Id;
+			SendHttpRequest(scoreServerUrl, "GetMyQueue", parametres, HTTP_REQUEST_TYPE.Get, "GetMyQueueResult");
 		}
 	}
 
@@ -402,7 +400,7 @@ public class HttpRequestControls : MonoBehaviour
 	{
 		scoreMenuControls.SetMyQueue(new ScoreMenuControls.QueueUserInfo
 		{
-			Name = (string)lastRequestResult["Name"],
+			Name = lastRequestResult["Name"],
 			QueueNumber = lastRequestResult["QueueNumber"].AsInt,
 			Score = lastRequestResult["Score"].AsInt
 		});
@@ -410,9 +408,9 @@ public class HttpRequestControls : MonoBehaviour
 
 	public void GetEndlessQueueList(int pageNumber)
 	{
-		Dictionary<string, object> dictionary = new Dictionary<string, object>();
-		dictionary["pageNumber"] = pageNumber;
-		SendHttpRequest(scoreServerUrl, "GetEndlessQueueList", dictionary, HTTP_REQUEST_TYPE.Get, "GetEndlessQueueListResult", isShowLoadingLabel: true);
+		Dictionary<string, object> parametres = new Dictionary<string, object>();
+		parametres["pageNumber"] = pageNumber;
+		SendHttpRequest(scoreServerUrl, "GetEndlessQueueList", parametres, HTTP_REQUEST_TYPE.Get, "GetEndlessQueueListResult", true);
 	}
 
 	public void GetEndlessQueueListResult()
@@ -422,7 +420,7 @@ public class HttpRequestControls : MonoBehaviour
 		{
 			list.Add(new ScoreMenuControls.QueueUserInfo
 			{
-				Name = (string)item["Name"],
+				Name = item["Name"],
 				QueueNumber = item["QueueNumber"].AsInt,
 				Score = item["Score"].AsInt
 			});
@@ -434,9 +432,9 @@ public class HttpRequestControls : MonoBehaviour
 	{
 		if (IsServerOperationsAvaiable())
 		{
-			Dictionary<string, object> dictionary = new Dictionary<string, object>();
-			dictionary["id"] = GameUserModel.userKey.Id;
-			SendHttpRequest(scoreServerUrl, "GetMyEndlessQueue", dictionary, HTTP_REQUEST_TYPE.Get, "GetMyEndlessQueueResult");
+			Dictionary<string, object> parametres = new Dictionary<string, object>();
+			parametres["id"] = GameUserModel.userKey.Id;
+			SendHttpRequest(scoreServerUrl, "GetMyEndlessQueue", parametres, HTTP_REQUEST_TYPE.Get, "GetMyEndlessQueueResult");
 		}
 	}
 
@@ -444,7 +442,7 @@ public class HttpRequestControls : MonoBehaviour
 	{
 		scoreMenuControls.SetMyQueue(new ScoreMenuControls.QueueUserInfo
 		{
-			Name = (string)lastRequestResult["Name"],
+			Name = lastRequestResult["Name"],
 			QueueNumber = lastRequestResult["QueueNumber"].AsInt,
 			Score = lastRequestResult["Score"].AsInt
 		});
@@ -455,12 +453,12 @@ public class HttpRequestControls : MonoBehaviour
 		if (IsServerOperationsAvaiable())
 		{
 			UserKeyModel userKey = GameUserModel.userKey;
-			Dictionary<string, object> dictionary = new Dictionary<string, object>();
-			dictionary["id"] = userKey.Id;
-			dictionary["gameKey"] = userKey.GameKey;
-			dictionary["score"] = DatabaseManager.GetScore();
-			dictionary["endlessScore"] = DatabaseManager.GetEndlessScore();
-			SendHttpRequest(scoreServerUrl, "UpdateScore", dictionary, HTTP_REQUEST_TYPE.Post, "UpdateScoreResult");
+			Dictionary<string, object> parametres = new Dictionary<string, object>();
+			parametres["id"] = userKey.Id;
+			parametres["gameKey"] = userKey.GameKey;
+			parametres["score"] = DatabaseManager.GetScore();
+			parametres["endlessScore"] = DatabaseManager.GetEndlessScore();
+			SendHttpRequest(scoreServerUrl, "UpdateScore", parametres, HTTP_REQUEST_TYPE.Post, "UpdateScoreResult");
 		}
 	}
 
@@ -473,11 +471,11 @@ public class HttpRequestControls : MonoBehaviour
 	{
 		if (IsServerOperationsAvaiable())
 		{
-			Dictionary<string, object> dictionary = new Dictionary<string, object>();
-			dictionary["id"] = userKeyModel.Id;
-			dictionary["gameKey"] = userKeyModel.GameKey;
-			dictionary["facebookId"] = facebookId;
-			SendHttpRequest(scoreServerUrl, "UpdateFacebookId", dictionary, HTTP_REQUEST_TYPE.Post, "UpdateFacebookIdResult");
+			Dictionary<string, object> parametres = new Dictionary<string, object>();
+			parametres["id"] = userKeyModel.Id;
+			parametres["gameKey"] = userKeyModel.GameKey;
+			parametres["facebookId"] = facebookId;
+			SendHttpRequest(scoreServerUrl, "UpdateFacebookId", parametres, HTTP_REQUEST_TYPE.Post, "UpdateFacebookIdResult");
 		}
 	}
 
