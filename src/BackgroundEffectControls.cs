@@ -33,7 +33,7 @@ public class BackgroundEffectControls : BaseOfGeneral
     }
 
     /// <summary>
-    /// Not called in the shown code. For a child within ±10 units on both axes it shrinks the x
+    /// Nothing calls it. For a child within ±10 units on both axes it shrinks the x
     /// scale; when the loop reaches the last matched index and no longer overlaps it, the scale
     /// grows back toward the starting x scale in steps of 5.
     /// </summary>
