@@ -397,40 +397,40 @@ public class InputControl : MonoBehaviour
     }
 
     /// <summary>
-    /// keyboardKeys needs at least 7 entries; index 6 holds the collector while pressed, the others
-    /// trigger bonus buttons by id.
+    /// The BonusCollector key holds the collector while pressed; the others trigger their bonus
+    /// buttons.
     /// </summary>
     public void BonusBtnKeyboardControls()
     {
-        if (Input.GetKeyDown(keyboardKeys[1]))
+        if (Input.GetKeyDown(keyboardKeys[(int)KeyboardOptionsControl.ChangeableKeys.GuideRocketKey]))
         {
-            gameMenuControls.BonusesBtnClicked(8);
+            gameMenuControls.BonusesBtnClicked((int)BonusManager.BONUS.GuideRocket);
         }
-        if (Input.GetKeyDown(keyboardKeys[3]))
+        if (Input.GetKeyDown(keyboardKeys[(int)KeyboardOptionsControl.ChangeableKeys.MultiLaserKey]))
         {
-            gameMenuControls.BonusesBtnClicked(10);
+            gameMenuControls.BonusesBtnClicked((int)BonusManager.BONUS.MultiLaser);
         }
-        if (Input.GetKeyDown(keyboardKeys[4]))
+        if (Input.GetKeyDown(keyboardKeys[(int)KeyboardOptionsControl.ChangeableKeys.RocketDoubleKey]))
         {
-            gameMenuControls.BonusesBtnClicked(4);
+            gameMenuControls.BonusesBtnClicked((int)BonusManager.BONUS.Rocket);
         }
-        if (Input.GetKeyDown(keyboardKeys[2]))
+        if (Input.GetKeyDown(keyboardKeys[(int)KeyboardOptionsControl.ChangeableKeys.LaserKey]))
         {
-            gameMenuControls.BonusesBtnClicked(7);
+            gameMenuControls.BonusesBtnClicked((int)BonusManager.BONUS.Laser);
         }
-        if (Input.GetKeyDown(keyboardKeys[5]))
+        if (Input.GetKeyDown(keyboardKeys[(int)KeyboardOptionsControl.ChangeableKeys.SateliteKey]))
         {
-            gameMenuControls.BonusesBtnClicked(1);
+            gameMenuControls.BonusesBtnClicked((int)BonusManager.BONUS.Satelite);
         }
-        if (Input.GetKeyDown(keyboardKeys[0]))
+        if (Input.GetKeyDown(keyboardKeys[(int)KeyboardOptionsControl.ChangeableKeys.ExplodeAllKey]))
         {
-            gameMenuControls.BonusesBtnClicked(6);
+            gameMenuControls.BonusesBtnClicked((int)BonusManager.BONUS.ExplodeAll);
         }
-        if (Input.GetKeyDown(keyboardKeys[6]))
+        if (Input.GetKeyDown(keyboardKeys[(int)KeyboardOptionsControl.ChangeableKeys.BonusCollector]))
         {
             BonusManager.instance.ActiveBonusCollector();
         }
-        if (Input.GetKeyUp(keyboardKeys[6]))
+        if (Input.GetKeyUp(keyboardKeys[(int)KeyboardOptionsControl.ChangeableKeys.BonusCollector]))
         {
             if (BonusManager.instance.bonusCollecter)
             {
