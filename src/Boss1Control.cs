@@ -144,9 +144,9 @@ public class Boss1Control : Enemy
 		
 		currentOnSateliteCount += changeAmount;
 		
-		float[] angles2 = Mathematics.Divide360DegreeEqualAngles(currentOnsatelites.Count);
+		float[] angles = Mathematics.Divide360DegreeEqualAngles(currentOnsatelites.Count);
 		for (int i = 0; i < currentOnsatelites.Count; i++) {
-			currentOnsatelites[i].angleOfFollowedObj = angles2[i];
+			currentOnsatelites[i].angleOfFollowedObj = angles[i];
 		}
 	}
 	

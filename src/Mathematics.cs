@@ -13,13 +13,13 @@ public class Mathematics
 	{
 		// The degree is controlPoints.Length + 1. With no control points this is a straight line.
 		// With one it is (1-t)²P0 + 2(1-t)tP1 + t²P2. z of the result is 0.
-		Vector2 point = Mathf.Pow(((float)1 - t), ((float)controlPoints.Length + 1)) * startPoint;				
+		Vector2 point = Mathf.Pow(1 - t, controlPoints.Length + 1) * startPoint;				
 		for (int i = 0; i < controlPoints.Length; i++)
 		{
-			point += Mathematics.BinomialParametre((controlPoints.Length + 1), (i+1)) * Mathf.Pow(((float)1 - t), ((float)(controlPoints.Length - (i))))*Mathf.Pow(t, ((float)(i+1))) * controlPoints[i];
+			point += Mathematics.BinomialParametre((controlPoints.Length + 1), (i+1)) * Mathf.Pow(1 - t, controlPoints.Length - i)*Mathf.Pow(t, i+1) * controlPoints[i];
 		}
 		
-		point += Mathf.Pow(t, ((float)controlPoints.Length + 1)) * endPoint;
+		point += Mathf.Pow(t, controlPoints.Length + 1) * endPoint;
 		
 		return point;
 	}
@@ -58,9 +58,9 @@ public class Mathematics
 	{
 		//DereceyiRadyana cevirip Cos Sinlerini aliyoruz
 		Vector2 cikti = new Vector2();
-		double dummyOutput = (degrees * System.Math.PI / 180);   
-		cikti.x = (float)System.Math.Cos(dummyOutput) * radius + origin.x;
-		cikti.y = (float)System.Math.Sin(dummyOutput) * radius + origin.y;
+		double radians = (degrees * System.Math.PI / 180);   
+		cikti.x = (float)System.Math.Cos(radians) * radius + origin.x;
+		cikti.y = (float)System.Math.Sin(radians) * radius + origin.y;
 		return cikti;
 	} 
 	
