@@ -203,16 +203,7 @@ public class GameManager : MonoBehaviour
                 c.enabled = false;
             }
 
-            IEnumerator temp;
-            if (isSuccess)
-            {
-                temp = StartSuccessFinishGame();
-            }
-            else
-            {
-                temp = StartFailedFinishGame();
-            }
-            StartCoroutine(temp);
+            StartCoroutine(isSuccess ? StartSuccessFinishGame() : StartFailedFinishGame());
         }
     }
 

@@ -127,7 +127,7 @@ public class GameMenuBtnControls : MonoBehaviour
 	public void GlobalScoreBtnClicked ()
 	{
 		GUIManager.instance.ShowLoadingScreen();
-		MenuControls.currentMenu = MenuControls.Menus.ScoreMenu; ;
+		MenuControls.currentMenu = MenuControls.Menus.ScoreMenu;
 		ScoreMenuControls.currentScoreResultType = ScoreMenuControls.SCORE_RESULT_TYPE.Global;
 		Application.LoadLevel("Menu");
 	}

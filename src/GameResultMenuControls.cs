@@ -115,7 +115,7 @@ public class GameResultMenuControls : MonoBehaviour
             int rank = GameManager.instance.GetRankPoint();
 
             // Rank 0 means no rank; ranks from 1 up index rankIcons at rank - 1.
-            rankIconTransform.gameObject.SetActive(rank == 0 ? false : true);
+            rankIconTransform.gameObject.SetActive(rank != 0);
 
             if (rank > 0)
             {
@@ -124,7 +124,7 @@ public class GameResultMenuControls : MonoBehaviour
             }
 
             //set next level btn activity
-            transform.FindChild("NextLevelBtn").gameObject.SetActive(GameUserModel.currentLevelNum < 11 ? true : false);
+            transform.FindChild("NextLevelBtn").gameObject.SetActive(GameUserModel.currentLevelNum < 11);
 
             if (isUnlockedNewLevel)
             {

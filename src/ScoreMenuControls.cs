@@ -242,8 +242,6 @@ public class ScoreMenuControls : BaseMenu {
 				item.gameObject.SetActive(false);
 			}
 		}
-		
-		return;
 	}
 	
 	//Builds the current page of the facebook friend list and shows it.
