@@ -16,8 +16,6 @@ public class MoveManager : ScriptableObject
 		
 		public MoveControlStyles(string _moveStyleName, float _angleSensivity, MoveWayPointSystemControl.MoveControls[] _moveControls, float[] _somerSaultTimeIntervals)
 		{
-			moveControls = new MoveWayPointSystemControl.MoveControls[0];
-			
 			moveStyleName = _moveStyleName;
 			moveControls = _moveControls;
 			somerSaultTimeIntervals = _somerSaultTimeIntervals;

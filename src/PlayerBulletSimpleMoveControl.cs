@@ -2,9 +2,6 @@ using UnityEngine;
 
 public class PlayerBulletSimpleMoveControl : Bullet {
 	
-	public PlayerBulletSimpleMoveControl(){
-	}
-	
 	public void Start () {
 		// The sprite faces its direction once at spawn.
 		transform.eulerAngles = new Vector3(transform.eulerAngles.x,transform.eulerAngles.y,(float)Mathematics.BetweenPointsToDegree(new Vector2(0,0),new Vector2(direction.x,direction.y)));

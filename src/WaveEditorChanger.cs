@@ -20,10 +20,6 @@ public class WaveEditorChanger : MonoBehaviour {
 	public class MultiDimensionalArray
 	{
 		public string[] moveStyleNames = new string[0];
-		public MultiDimensionalArray()
-		{
-			moveStyleNames = new string[0];
-		}
 	}
 	
 	void Start () {

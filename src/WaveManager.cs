@@ -14,7 +14,6 @@ public class WaveManager : MonoBehaviour {
 			ReallocedLevelArray(levelNum - levels.Length);
 		}
 		levels[levelNum - 1] = new LevelManager.Level();
-		levels[levelNum - 1].waves = new LevelManager.Wave[waves.Length];
 		// The waves array itself is stored, not a copy, so later changes through either reference
 		// show in both.
 		levels[levelNum - 1].waves = waves;
