@@ -40,7 +40,7 @@ public class BattleTests : EngineTest
 		return EnemyGenerator.instance.transform.GetChild(0).GetComponent<BossControl>();
 	}
 
-	// Job 13: destroying the boss's weapon group raises its weapon level; its death ends the level
+	// Destroying the boss's weapon group raises its weapon level; its death ends the level
 	// as won through GameManager.BossDead.
 	[Fact]
 	public void BossFight()
@@ -80,7 +80,7 @@ public class BattleTests : EngineTest
 		Assert.Equal(2, GameUserModel.maxOpenLevelNum);
 	}
 
-	// Job 13, the wandering boss: once its move window is over it stops at the point it reaches,
+	// The wandering boss: once its move window is over it stops at the point it reaches,
 	// its satellite circles it one degree each 0.01 s, and the satellite's loss counts once.
 	[Fact]
 	public void WanderingBoss()
@@ -143,7 +143,7 @@ public class BattleTests : EngineTest
 
 	static int Shots(string name) => BulletManager.instance.transform.Cast<Transform>().Count(t => t.name == name + "(Clone)");
 
-	// Job 13: weapons that turn their holder to aim (here from 90 degrees) turn it back and aim again
+	// Weapons that turn their holder to aim (here from 90 degrees) turn it back and aim again
 	// at the next attack; the multi-shoot jaws open fully and fire.
 	[Fact]
 	public void BossWeaponsAttackAgain()
@@ -163,7 +163,7 @@ public class BattleTests : EngineTest
 		TestSupport.StepUntil(() => Shots("CannonShell") == 2 && Shots("AirShell") == 2 && Shots("MultiShot") > 0, 600);
 	}
 
-	// Job 13: the slow-down weapon's slow ends after its time even when the weapon is destroyed first.
+	// The slow-down weapon's slow ends after its time even when the weapon is destroyed first.
 	[Fact]
 	public void SlowDownEndsAfterWeaponDestroyed()
 	{
@@ -185,7 +185,7 @@ public class BattleTests : EngineTest
 		Assert.Null(ship.transform.FindChild("Electric(Clone)"));
 	}
 
-	// Job 13: an air-burst shell whose step passes its burst point bursts there into its split shots.
+	// An air-burst shell whose step passes its burst point bursts there into its split shots.
 	[Fact]
 	public void AirShellBurstsAfterLongStep()
 	{
@@ -206,7 +206,7 @@ public class BattleTests : EngineTest
 		Assert.Equal(3, Shots("SplitShot"));
 	}
 
-	// Job 14: a won level saves score, special points, rank and the next open level; the tally
+	// A won level saves score, special points, rank and the next open level; the tally
 	// shows the kills and totals; Next Level goes on to level 2; level 10 ends on the final screen.
 	[Fact]
 	public void LevelEnd()
@@ -253,7 +253,7 @@ public class BattleTests : EngineTest
 		Assert.Equal(11, GameUserModel.maxOpenLevelNum);
 	}
 
-	// Job 17: level 11 plays the endless order with rising strength; a boss death goes on with the
+	// Level 11 plays the endless order with rising strength; a boss death goes on with the
 	// next level of the order, and the endless score is saved when the ship is lost.
 	[Fact]
 	public void EndlessMode()
@@ -286,7 +286,7 @@ public class BattleTests : EngineTest
 		Assert.Equal(GameManager.instance.currentScore, DatabaseManager.GetEndlessScore());
 	}
 
-	// Job 18: the wave tools write a shuffled endless order and copies of a level's waves.
+	// The wave tools write a shuffled endless order and copies of a level's waves.
 	[Fact]
 	public void WaveTools()
 	{

@@ -30,7 +30,7 @@ public class BonusTests : EngineTest
 		return GUIManager.instance.bonusesBtns.Find(name).gameObject;
 	}
 
-	// Job 12: a bonus the ship touches is counted on its button; with the collector held a far bonus
+	// A bonus the ship touches is counted on its button; with the collector held a far bonus
 	// comes to the ship; a bonus button spends one and fires it; shield, speed and weapon pickups
 	// take effect at once.
 	[Fact]
@@ -90,7 +90,7 @@ public class BonusTests : EngineTest
 		Assert.Equal(BulletManager.PlayerBulletType.Normal, ship.activeBulletType);
 	}
 
-	// Job 11, keyboard and mouse: the arrow keys move the ship, without them it follows the mouse,
+	// Keyboard and mouse: the arrow keys move the ship, without them it follows the mouse,
 	// and the saved bonus keys fire their bonuses.
 	[Fact]
 	public void KeyboardAndMouse()
@@ -120,7 +120,7 @@ public class BonusTests : EngineTest
 		Assert.False(BonusManager.instance.bonusCollecter);
 	}
 
-	// Job 16: on the first game the tutorial runs instead of the waves; its bonus, let past, is sent
+	// On the first game the tutorial runs instead of the waves; its bonus, let past, is sent
 	// again, and collecting it moves the tutorial on; End, like Skip, goes to the market and saves
 	// that the first game was shown, keeping the player's own special points.
 	[Fact]

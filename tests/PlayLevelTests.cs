@@ -6,7 +6,7 @@ using Xunit;
 
 public class PlayLevelTests : EngineTest
 {
-	// Job 11: a wave spawns and moves by its style, the ship's fire kills and scores, a destroyed
+	// A wave spawns and moves by its style, the ship's fire kills and scores, a destroyed
 	// group drops its bonus, an enemy bullet hurts the ship and losing all health fails the level.
 	[Fact]
 	public void PlayLevel()
@@ -58,7 +58,7 @@ public class PlayLevelTests : EngineTest
 		Assert.DoesNotContain(EngineHost.Log, line => line.Contains("Exception"));
 	}
 
-	// Job 11, paths: a segment marked not repeatable is still flown on the first pass.
+	// Paths: a segment marked not repeatable is still flown on the first pass.
 	[Fact]
 	public void FirstPassFliesEverySegment()
 	{
@@ -78,7 +78,7 @@ public class PlayLevelTests : EngineTest
 		Assert.True(first.position.y > 15);
 	}
 
-	// Job 11, a paused wave: a wave flagged stopCreating waits for ContinueStopCreating (a wandering
+	// A paused wave: a wave flagged stopCreating waits for ContinueStopCreating (a wandering
 	// boss's death) and then no longer than its own delay; the wave after it waits its delay again.
 	[Fact]
 	public void PausedWave()

@@ -4,8 +4,8 @@ using Xunit;
 using Menus = MenuControls.Menus;
 
 /// <summary>
-/// Jobs 3 to 7 (options, keyboard keys, tilt, difficulty and level, market and ship), clicked
-/// through ButtonControls, and the saved-state rules they rest on.
+/// Options, keyboard keys, tilt, difficulty and level, market and ship, clicked through
+/// ButtonControls, and the saved-state rules they rest on.
 /// </summary>
 public class SavedStateTests : EngineTest
 {

@@ -162,7 +162,7 @@ public class ServerTests : EngineTest
 		DatabaseManager.SaveEndlessScore(endlessScore);
 	}
 
-	// Job 2: the form refuses a bad e-mail and an empty name without sending, saves and registers a
+	// The form refuses a bad e-mail and an empty name without sending, saves and registers a
 	// valid (filtered) one, and Skip goes on unregistered.
 	[Fact]
 	public void SignUp()
@@ -201,7 +201,7 @@ public class ServerTests : EngineTest
 		StepUntil(() => MenuControls.currentMenu == MenuControls.Menus.SpaceShipSelectMenu);
 	}
 
-	// Job 8: the score menu sends my changed scores, shows my place and the first ten, the right
+	// The score menu sends my changed scores, shows my place and the first ten, the right
 	// arrow the next page, and the endless list orders by endless scores.
 	[Fact]
 	public void Leaderboards()
@@ -236,7 +236,7 @@ public class ServerTests : EngineTest
 		Assert.Equal(new[] { "75", "5" }, new[] { TextOf(scores.myQueue, "ScoreText"), TextOf(scores.myQueue, "NumberText") });
 	}
 
-	// Job 9: elsewhere there is no login; on Android the device's DidLogin gives the token, whose
+	// Elsewhere there is no login; on Android the device's DidLogin gives the token, whose
 	// Facebook id is fetched, saved and sent; my score is shared; friends come sorted by score, highest
 	// first, and the next page gets its pictures too.
 	[Fact]

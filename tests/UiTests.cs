@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 1 (menu navigation), 10 (intro) and 15 (pause and layout), clicked through ButtonControls.
+/// Menu navigation, the intro, and pause and layout, clicked through ButtonControls.
 /// </summary>
 public class UiTests : EngineTest
 {
