@@ -478,7 +478,7 @@ public class BonusManager : MonoBehaviour {
 	private void SetStartSalites(){
 		int currentStartSateliteCount=currentOnSateliteCount;
 		currentOnSateliteCount=0;
-		for(int infCount=0;infCount<currentStartSateliteCount;infCount++){
+		for(int i=0;i<currentStartSateliteCount;i++){
 			
 			CallSatelite();
 		}
@@ -677,8 +677,8 @@ public class BonusManager : MonoBehaviour {
 				enemyGenerator.GetChild(i).GetComponent<Enemy>().DamageMySelf(enemyGenerator.GetChild(i).GetComponent<Enemy>().health,true);
 			}
 			else if(enemyGenerator.GetChild(i).tag=="Boss"){
-				GameObject[] Gos=GameObject.FindGameObjectsWithTag("Enemy");
-				foreach(GameObject go in Gos){
+				GameObject[] enemies=GameObject.FindGameObjectsWithTag("Enemy");
+				foreach(GameObject go in enemies){
 					if(go.GetComponent<Unit>() && go.active){
 						go.GetComponent<Unit>().DamageMySelf(2000,true);
 					}

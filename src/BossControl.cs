@@ -119,7 +119,7 @@ public class BossControl : Boss
 	/// </summary>
 	private Texture2D[] LoadDamageVisionTexture(string resourcesPath)
 	{
-		System.Collections.Generic.List<Texture2D> tempStack = new System.Collections.Generic.List<Texture2D>();
+		System.Collections.Generic.List<Texture2D> textures = new System.Collections.Generic.List<Texture2D>();
 		
 		int maxTry = 20;
 		for (int i = 0; i < maxTry; i++) 
@@ -128,7 +128,7 @@ public class BossControl : Boss
 		
 			if(texture2D != null)
 			{
-				tempStack.Add(texture2D);
+				textures.Add(texture2D);
 			}
 			else
 			{
@@ -136,7 +136,7 @@ public class BossControl : Boss
 			}
 		}
 		
-		return tempStack.ToArray();
+		return textures.ToArray();
 	}
 	
 	private IEnumerator RandomExplosions()

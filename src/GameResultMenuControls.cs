@@ -86,8 +86,8 @@ public class GameResultMenuControls : MonoBehaviour
         StartCoroutine(DoNumberAnim(currentLevelScore.GetComponent<GUITextController>(), GameManager.instance.currentScore, 0, 0.05f, true,"SCORE: "));
         while (!isCountCompleted) yield return 0;
 
-        float waitTime2 = Time.realtimeSinceStartup + 1f;
-        while (Time.realtimeSinceStartup < waitTime2) yield return 0;
+        float scoreWaitTime = Time.realtimeSinceStartup + 1f;
+        while (Time.realtimeSinceStartup < scoreWaitTime) yield return 0;
 
 
         //Total Score
@@ -97,8 +97,8 @@ public class GameResultMenuControls : MonoBehaviour
         totalScoreText.position = new Vector3(totalScoreText.position.x, anchorY, totalScoreText.position.z);
 
         totalScoreText.GetComponent<GUITextController>().SetText("Total Score :" + GameManager.instance.startTotalScore);
-        float waitTime3 = Time.realtimeSinceStartup + 1f;
-        while (Time.realtimeSinceStartup < waitTime3) yield return 0;
+        float totalWaitTime = Time.realtimeSinceStartup + 1f;
+        while (Time.realtimeSinceStartup < totalWaitTime) yield return 0;
 
         // Counts the level score into the total: the total rises from startTotalScore while the
         // level score text counts down to zero.

@@ -263,8 +263,8 @@ public class InputControl : MonoBehaviour
         {
             for (int i = 0; i < Input.touchCount; i++)
             {
-                Touch temp = Input.GetTouch(i);
-                if (temp.phase == TouchPhase.Began)
+                Touch touch = Input.GetTouch(i);
+                if (touch.phase == TouchPhase.Began)
                 {
                     Ray ray = guiCamera.ScreenPointToRay(Input.GetTouch(i).position);
                     RaycastHit hit;
@@ -278,12 +278,12 @@ public class InputControl : MonoBehaviour
                             {
                                 // The finger is remembered only when ActiveBonusCollector reports
                                 // success, so a failed start ignores that finger's release.
-                                bonusCollectorFingerId = temp.fingerId;
+                                bonusCollectorFingerId = touch.fingerId;
                             }
                         }
                     }
                 }
-                else if ((temp.phase == TouchPhase.Ended || temp.phase == TouchPhase.Canceled) && temp.fingerId == bonusCollectorFingerId)
+                else if ((touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled) && touch.fingerId == bonusCollectorFingerId)
                 {
                     bonusCollectorFingerId = -1;
                     BonusManager.instance.DeactiveBonusCollector();

@@ -144,15 +144,13 @@ public class Mathematics
 	
 	public static float[] Divide360DegreeEqualAngles(int count)
 	{
-		int tempCount = 0;
 		float[] angles = new float[count];
 		
 		for (int i = 0; i < count; i++) 
 		{
 			// Integer division: 7 gives steps of 51, i.e. 0, 51, ... 306. A count of 0 returns an
 			// empty array.
-			angles[i] = ((360 / count) * tempCount) % 360;
-			++tempCount;
+			angles[i] = ((360 / count) * i) % 360;
 		}
 		
 		return angles;
